@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class FakeStartEvent : MonoBehaviour {
+
+    void Start()
+    {
+        Events.instance.Raise(new PageStartEvent());
+    }
+}

@@ -1,0 +1,10 @@
+using UnityEngine;
+using UniRx;
+
+/// <summary>
+/// Marks a food object as good or bad; HideFood overwrites this every round.
+/// </summary>
+public class FoodQuality : ObservableMonoBehaviour
+{
+	public bool good;
+}

@@ -1,0 +1,7 @@
+using UnityEngine;
+
+/// <summary>
+/// Starts elements set to play when a page begins.
+/// </summary>
+public class PageStartEvent : GameEvent {
+}

@@ -1,0 +1,7 @@
+using UnityEngine;
+
+/// <summary>
+/// Event with no data.
+/// </summary>
+public class PageTurnedEvent : GameEvent {
+}

@@ -1,0 +1,35 @@
+using UnityEngine;
+
+/// <summary>
+/// Plays the element when any 2D trigger collider enters, unless it is already playing.
+/// </summary>
+public class PlayElementOnCollision : ClickableItem
+{
+	public Element element;
+	
+	void Start()
+	{
+		if(!element)
+		{
+			element = GetComponent(typeof(Element)) as Element;
+		}
+	}
+	
+	void OnTriggerEnter2D(Collider2D coll)
+	{
+		Debug.Log("collision registered");
+		
+		if (!element.isPlaying)
+		{
+			if(element.description != null && element.description.Length > 0 && element.GetComponent<AfterEffectElement>() != null)
+			{
+				int p = 999;
+				if(PageManager.instance){
+					p = PageManager.instance.pageIndex;	
+				}
+				Debug.Log("element:p"+p+"-"+element.description+":trigger");
+			}
+			element.Play();
+		}
+	}
+}

@@ -1,0 +1,7 @@
+using UnityEngine;
+
+// Needed so staggerComponents can know when to start
+// the scripts with an update loop
+public class SceneHasStarted : MonoBehaviour {
+
+}
