@@ -1,5 +1,7 @@
 using UnityEngine;
 
+public delegate void OnStopEventHandler();
+
 /// <summary>
 /// Drives an AfterEffectAnimation shared with other elements; only one element controls it at a
 /// time.

@@ -1,5 +1,9 @@
 using UnityEngine;
 
+public delegate void DragReleasedEventHandler();
+public delegate void StartedDragEventHandler();
+public delegate void ReturnedToStartEventHandler();
+
 /// <summary>
 /// Drags the object toward the pointer while the mouse button is held and releases it when the
 /// button is let go. Only one item can be held at a time, through ClickOnManager.currentItem.

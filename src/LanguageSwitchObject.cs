@@ -1,6 +1,6 @@
 using UnityEngine;
 
-public abstract class LanguageSwitchObject : LanguageSwitch
+public class LanguageSwitchObject : LanguageSwitch
 {
 
     // Use this for initialization

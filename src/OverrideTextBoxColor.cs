@@ -1,6 +1,8 @@
 using UnityEngine;
 using CatlikeCoding.TextBox;
 
+public delegate void ColorSetEvent();
+
 [RequireComponent(typeof(TextBox))]
 public class OverrideTextBoxColor : MonoBehaviour {
 

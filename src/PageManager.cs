@@ -1,6 +1,7 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
+using System;
 using UniRx; // For executing coroutines using observers (asynchronous stuff really - the way I like to do it)
 
 /// <summary>

@@ -7,7 +7,7 @@ public class SFXSlider : MonoBehaviour {
 	int framesSinceLastScroll;
 	bool scrolling;
 	
-	public SoundType soundType = SoundType.fx;
+	public SoundType soundType = SoundType.SFX;
 	
 	AudioSource demoAudioSource;
 	
@@ -24,7 +24,7 @@ public class SFXSlider : MonoBehaviour {
 	
 	void Start()
 	{
-		if(soundType == SoundType.fx)
+		if(soundType == SoundType.SFX)
 			scrollBar.Value = SoundManager.instance.SFXVolume;
 		else
 			scrollBar.Value = SoundManager.instance.NarrationVolume;

@@ -1,5 +1,9 @@
 using UnityEngine;
 
+public delegate void MouseReleasedEventHandler();
+public delegate void SelectedEventHandler();
+public delegate void MouseMovedEventHandler(Vector3 delta);
+
 /// <summary>
 /// Only one object at a time, the one held in ClickOnManager.currentItem, can be selected. While
 /// selected it reports world-space movement every frame and releases when the button goes up.

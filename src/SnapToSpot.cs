@@ -1,5 +1,8 @@
 using UnityEngine;
 
+public delegate void SnappedToSpotEventHandler();
+public delegate void FailedToSnapEventHandler();
+
 /// <summary>
 /// On drag release, snaps onto spot if within maxDistance, comparing x and y only; otherwise
 /// reports a failed snap.

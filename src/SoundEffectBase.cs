@@ -22,7 +22,7 @@ public class SoundEffectBase : MonoBehaviour {
 		// compound. A base of 0.8 at level 0.5 gives 0.4.
 		originalVolume = audioSource.volume;
 		
-		if(soundType == SoundType.SoundEffect)
+		if(soundType == SoundType.SFX)
 		{
 			audioSource.volume = originalVolume * SoundManager.instance.SFXVolume;
 		}

@@ -54,7 +54,7 @@ public class UploadingPage : MonoBehaviour {
 
 		// Spanish uses spritePaths and every other language uses engSpritePaths. With
 		// useExactNumbers, each list needs an entry for every page index.
-		if (MenuManager.instance.currentLanguage == LANGUAGE.Spanish)
+		if (MenuManager.instance.currentLanguage == Language.Spanish)
 			listUsed = spritePaths;
 		else
 			listUsed = engSpritePaths;

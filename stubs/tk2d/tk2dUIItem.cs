@@ -1,0 +1,41 @@
+// Stand-in for 2D Toolkit's tk2dUIItem: a button on its own collider. A press raises OnDown; a release still over it raises OnClick and sends the configured message.
+using System;
+using UnityEngine;
+
+public class tk2dUIItem : MonoBehaviour {
+
+	public event Action OnDown;
+	public event Action OnClick;
+
+	// "Send message on click": sendMessageTarget.SendMessage(SendMessageOnClickMethodName, this item).
+	public GameObject sendMessageTarget;
+	public string SendMessageOnClickMethodName = "";
+
+	void OnMouseDown()
+	{
+		if (OnDown != null)
+			OnDown();
+	}
+
+	// OnMouseUp comes to the pressed object wherever the pointer is now, so only a release over
+	// this item is a click.
+	void OnMouseUp()
+	{
+		if (!PointerIsOver())
+			return;
+		if (OnClick != null)
+			OnClick();
+		if (sendMessageTarget != null && !string.IsNullOrEmpty(SendMessageOnClickMethodName))
+			sendMessageTarget.SendMessage(SendMessageOnClickMethodName, this, SendMessageOptions.RequireReceiver);
+	}
+
+	bool PointerIsOver()
+	{
+		Camera cam = Camera.main;
+		RaycastHit hit;
+		if (Physics.Raycast(cam.ScreenPointToRay(Input.mousePosition), out hit) && hit.collider.gameObject == gameObject)
+			return true;
+		Collider2D under = Physics2D.OverlapPoint(cam.ScreenToWorldPoint(Input.mousePosition));
+		return under != null && under.gameObject == gameObject;
+	}
+}
