@@ -6,7 +6,7 @@ using UnityEngine;
 /// The scenes the Unity project held, built from the project's own classes with blank placeholder
 /// pages and art. The example registers them; the tests load them the same way.
 /// </summary>
-public static class Scenes
+public static partial class Scenes
 {
 	public static void RegisterAll()
 	{
