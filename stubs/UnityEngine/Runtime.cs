@@ -4,6 +4,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Text.Json;
 
 namespace UnityEngine
@@ -242,9 +243,28 @@ namespace UnityEngine
 					return Wav(name, File.ReadAllBytes(file));
 				case ".prefab":
 					return EngineHost.Prefab(() => new GameObject(name));
+				case ".asset":
+					return Asset(name, File.ReadAllText(file));
 				default:
 					return new TextAsset(File.ReadAllText(file)) { name = name };
 			}
+		}
+
+		// A ScriptableObject asset, its own main asset as in Unity. Here plain JSON: "m_Script" names the
+		// class, the other members set its public fields.
+		static Object Asset(string name, string json)
+		{
+			JsonElement root = JsonDocument.Parse(json).RootElement;
+			string className = root.GetProperty("m_Script").GetString();
+			Type type = AppDomain.CurrentDomain.GetAssemblies().Select(a => a.GetType(className)).First(t => t != null);
+			ScriptableObject asset = ScriptableObject.CreateInstance(type);
+			asset.name = name;
+			foreach (JsonProperty p in root.EnumerateObject())
+			{
+				FieldInfo field = type.GetField(p.Name);
+				if (field != null) field.SetValue(asset, p.Value.Deserialize(field.FieldType));
+			}
+			return asset;
 		}
 
 		// Reads the length of a PCM WAV file from its header.

@@ -1,4 +1,6 @@
 // Stand-in for 2D Toolkit's sprites: a collection names its sprites; a sprite shows one of them by name.
+// The collection is a ScriptableObject asset here (a .asset file in Resources), so that
+// Resources.Load(path) as tk2dSpriteCollectionData gives it, as the language switch loads it.
 using System;
 using UnityEngine;
 
@@ -6,7 +8,7 @@ public class tk2dSpriteDefinition {
 	public string name;
 }
 
-public class tk2dSpriteCollectionData : MonoBehaviour {
+public class tk2dSpriteCollectionData : ScriptableObject {
 	public string[] spriteNames = new string[0];
 }
 
