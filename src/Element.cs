@@ -67,7 +67,7 @@ public class Element : MonoBehaviour
     {
     }
 
-    void Update()
+    protected void Update()
     {
         Init();
         watchIsPlaying.Check();

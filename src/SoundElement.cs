@@ -91,6 +91,8 @@ public class SoundElement : Element
 
 	void Update()
 	{
+		isPlaying = audioSource.isPlaying;
+		base.Update();
 		PlayElementOnClick playElementOnClick = GetComponent<PlayElementOnClick> ();
 		if (playElementOnClick != null && playElementOnClick.loopWhenMouseHeldDown)
 						audioSource.loop = mouseHeldDownLoop;
