@@ -119,6 +119,8 @@ public static class Program
 	{
 		if (c is CatlikeCoding.TextBox.TextBox) return ((CatlikeCoding.TextBox.TextBox)c).RenderedText;
 		if (c is EasyFontTextMesh) return ((EasyFontTextMesh)c).Text;
+		if (c is AudioSource && ((AudioSource)c).isPlaying) return string.Format(CultureInfo.InvariantCulture, "playing {0} at {1:0.#} of {2:0.#} s", ((AudioSource)c).clip.name, ((AudioSource)c).time, ((AudioSource)c).clip.length);
+		if (c is tk2dUIScrollbar) return string.Format(CultureInfo.InvariantCulture, "value {0:0.##}", ((tk2dUIScrollbar)c).Value);
 		return null;
 	}
 }

@@ -92,5 +92,6 @@ public static partial class Scenes
 		for (int i = 0; i < PageCount; i++) pages.pagePaths.Add("Pages/Page" + i);
 		pages.uploadingPage = uploading;
 		pages.mainButtons = buttons.transform;
+		BookLanguageAndSound(mainMenu);
 	}
 }
