@@ -123,6 +123,7 @@ namespace UnityEngine
 				var cc = (Component)Activator.CreateInstance(c.GetType(), true);
 				map[c] = cc;
 				copy.Attach(cc);
+				EngineHost.Added(cc);
 			}
 			foreach (Transform child in s.children.ToArray()) CopyHierarchy(child.gameObject, t, map);
 			return copy;
