@@ -70,6 +70,7 @@ public static partial class Scenes
 		menu.continueMenu = continueMenu;
 		menu.purchasePage = purchasePage;
 		menu.purchaseCompletedPage = purchaseCompleted;
+		BookMenu(menu);
 
 		GameObject curl = Child("Rotate Page", null, new Vector3(0, 0, -1), typeof(MeshRenderer), typeof(MeshMorpher), typeof(RotatePage));
 		curl.GetComponent<RotatePage>().harmonyCamera = harmony.GetComponent<Camera>();

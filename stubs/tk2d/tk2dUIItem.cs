@@ -1,4 +1,5 @@
 // Stand-in for 2D Toolkit's tk2dUIItem: a button on its own collider. A press raises OnDown; a release still over it raises OnClick and sends the configured message.
+// tk2d raises them from its UI manager's Update, so here they wait for the item's Update (not the engine's OnMouse messages' phase).
 using System;
 using UnityEngine;
 
@@ -11,18 +12,28 @@ public class tk2dUIItem : MonoBehaviour {
 	public GameObject sendMessageTarget;
 	public string SendMessageOnClickMethodName = "";
 
+	bool pressed, released;
+
 	void OnMouseDown()
 	{
-		if (OnDown != null)
-			OnDown();
+		pressed = true;
 	}
 
 	// OnMouseUp comes to the pressed object wherever the pointer is now, so only a release over
 	// this item is a click.
 	void OnMouseUp()
 	{
-		if (!PointerIsOver())
+		released = PointerIsOver();
+	}
+
+	void Update()
+	{
+		if (pressed && OnDown != null)
+			OnDown();
+		pressed = false;
+		if (!released)
 			return;
+		released = false;
 		if (OnClick != null)
 			OnClick();
 		if (sendMessageTarget != null && !string.IsNullOrEmpty(SendMessageOnClickMethodName))
