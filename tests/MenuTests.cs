@@ -54,14 +54,11 @@ public class MenuTests : BookTest
 	{
 		Book();
 		Click("Menu");
-		Assert.NotNull(Find("Pages Section"));
-		Assert.Null(Find("Store Section"));
+		Assert.True(Find("Pages Section") && !Find("Store Section"));
 		Click("Store Tab");
-		Assert.NotNull(Find("Store Section"));
-		Assert.Null(Find("Pages Section"));
+		Assert.True(Find("Store Section") && !Find("Pages Section"));
 		Click("Pages Tab");
-		Assert.NotNull(Find("Pages Section"));
-		Assert.Null(Find("Store Section"));
+		Assert.True(Find("Pages Section") && !Find("Store Section"));
 	}
 
 	[Fact]
@@ -74,15 +71,13 @@ public class MenuTests : BookTest
 		EngineHost.Run(1);
 		Assert.Equal(1, Assert.Single(toggled).index);
 		Assert.Equal(-60f, StripX);
-		Assert.NotNull(Find("Dot 1 On"));
-		Assert.Null(Find("Dot 0 On"));
+		Assert.True(Find("Dot 1 On") && !Find("Dot 0 On"));
 
 		Drag(8);                               // a short flick to the right: the section before
 		Assert.Equal(0, toggled[1].index);
 		EngineHost.Run(1);
 		Assert.Equal(0f, StripX);
-		Assert.NotNull(Find("Dot 0 On"));
-		Assert.Null(Find("Dot 1 On"));
+		Assert.True(Find("Dot 0 On") && !Find("Dot 1 On"));
 
 		Drag(-200, false);                     // held far to the left: stops 10 past the last stop
 		Assert.Equal(-70f, StripX, 3);
