@@ -11,14 +11,9 @@ public static partial class Scenes
 		GameObject storeSection = Child("Store Section", mainMenu, new Vector3(0, 0, -5));
 		Button("Unlock", storeSection, new Vector3(0, 0, -5), typeof(BuyButton));
 		storeSection.SetActive(false);
-		var pagesTab = Button("Pages Tab", mainMenu, new Vector3(-40, 30, -5), typeof(MenuSelectButton)).GetComponent<MenuSelectButton>();
-		pagesTab.pageToDisplay = pagesSection;
-		pagesTab.activeOnStart = true;
-		GameObject storeTab = Button("Store Tab", mainMenu, new Vector3(-28, 30, -5), typeof(MenuSelectButton), typeof(DisableButtonOnFullVersion));
-		storeTab.GetComponent<MenuSelectButton>().pageToDisplay = storeSection;
-		storeTab.GetComponent<DisableButtonOnFullVersion>().menuToActivateAfter = pagesTab;
 
-		// A strip of go-to-page buttons, three to a stop; MenuSwipe's stops sit every 60 units to the left.
+		// A strip of go-to-page buttons, three to a stop (MenuSwipe's stops sit every 60 units to the left), and
+		// dots for the stops. tk2d buttons made after MenuSwipe click after its Update has ended the press.
 		GameObject strip = Child("Strip", pagesSection, new Vector3(0, 0, -5));
 		var swipe = strip.AddComponent<MenuSwipe>();
 		swipe.uiCamera = Camera.main;
@@ -37,6 +32,13 @@ public static partial class Scenes
 			dot.toggleOn = Child("Dot " + i + " On", dot.gameObject, dot.transform.position);
 			dot.toggleOn.SetActive(i == 0);
 		}
+
+		var pagesTab = Button("Pages Tab", mainMenu, new Vector3(-40, 30, -5), typeof(MenuSelectButton)).GetComponent<MenuSelectButton>();
+		pagesTab.pageToDisplay = pagesSection;
+		pagesTab.activeOnStart = true;
+		GameObject storeTab = Button("Store Tab", mainMenu, new Vector3(-28, 30, -5), typeof(MenuSelectButton), typeof(DisableButtonOnFullVersion));
+		storeTab.GetComponent<MenuSelectButton>().pageToDisplay = storeSection;
+		storeTab.GetComponent<DisableButtonOnFullVersion>().menuToActivateAfter = pagesTab;
 
 		Button("Buy", menu.purchasePage, new Vector3(-20, -10, -7), typeof(BuyButton));
 		Button("Restore", menu.purchasePage, new Vector3(0, -10, -7), typeof(RestoreButton));
