@@ -13,6 +13,7 @@ public static partial class Scenes
 		EngineHost.RegisterScene("Book", Book);
 		EngineHost.RegisterScene("WebDAVConnect", () => { MainCamera(); new GameObject("WebDAVConnect", typeof(WebDAVConnect)); });
 		EngineHost.RegisterScene("WebDAVBrowse", () => { MainCamera(); new GameObject("WebDAVBrowse", typeof(WebDAVBrowse)); });
+		EngineHost.RegisterScene("Promo", Promo);
 	}
 
 	public static Camera MainCamera()
