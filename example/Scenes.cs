@@ -14,6 +14,7 @@ public static partial class Scenes
 		EngineHost.RegisterScene("WebDAVConnect", () => { MainCamera(); new GameObject("WebDAVConnect", typeof(WebDAVConnect)); });
 		EngineHost.RegisterScene("WebDAVBrowse", () => { MainCamera(); new GameObject("WebDAVBrowse", typeof(WebDAVBrowse)); });
 		EngineHost.RegisterScene("PageTurner", PageTurnerScene);
+		EngineHost.RegisterScene("Promo", Promo);
 	}
 
 	public static Camera MainCamera()
