@@ -18,8 +18,7 @@ public class FeedRobinTests : EngineTest
 	static Collider2D Trigger(string name, GameObject parent, Vector3 at, float w, float h)
 	{
 		var box = Scenes.Child(name, parent, at, typeof(BoxCollider2D)).GetComponent<BoxCollider2D>();
-		box.size = new Vector2(w, h);
-		box.isTrigger = true;
+		box.size = new Vector2(w, h); box.isTrigger = true;
 		return box;
 	}
 
@@ -67,8 +66,7 @@ public class FeedRobinTests : EngineTest
 			hero = Sequence("RobinHero");
 			hero.gameObject.AddComponent<RegisterElement>();
 			game.AErRbin1 = new GameObject("AE Robin 1");
-			game.AERobin2 = new GameObject("AE Robin 2");
-			game.AERobin2.SetActive(false);
+			(game.AERobin2 = new GameObject("AE Robin 2")).SetActive(false);
 			game.replayBtn = new GameObject("Replay");
 			game.veggieItemPrefabs = Items("Veggie", veggies);
 			game.goodItemPrefabs = Items("Sweet", sweets);
