@@ -5,7 +5,7 @@ set -euo pipefail
 cd "$(dirname "$0")/.."
 dotnet build tests/Tests.csproj
 bash stubs/webdav-server/start.sh
-python3 stubs/promo-server/server.py 8090 & PROMO=$!
+python3 stubs/promo-server/server.py 8090 >/dev/null 2>&1 & PROMO=$!
 trap 'kill $PROMO 2>/dev/null; bash stubs/webdav-server/stop.sh' EXIT
 for i in $(seq 50); do (exec 3<>/dev/tcp/127.0.0.1/8090) 2>/dev/null && break; sleep 0.1; done
 # The code's fixed promo address reaches the stand-in through the standard proxy setting.
