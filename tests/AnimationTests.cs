@@ -3,12 +3,10 @@ using Xunit;
 
 public class AnimationTests : PageScene
 {
-	// An element on its own 30-frame, 30 fps animation.
-	static AfterEffectElement Ae(string name, bool loop, bool clamp = false, int from = -1, int to = -1)
+	AfterEffectElement Ae(bool loop, bool clamp, int from = -1, int to = -1)
 	{
-		AfterEffectElement e = Looper(name);
-		e.loop = loop; e.clampOnEnd = clamp;
-		e.playOnlySection = from >= 0; e.sectionStartFrame = from; e.sectionEndFrame = to;
+		AfterEffectElement e = Looper("Ae");
+		e.loop = loop; e.clampOnEnd = clamp; e.playOnlySection = from >= 0; e.sectionStartFrame = from; e.sectionEndFrame = to;
 		return e;
 	}
 
@@ -17,35 +15,31 @@ public class AnimationTests : PageScene
 	[Fact]
 	public void AfterEffectElementPlaysWholeOrSectionOnceOrLooped()
 	{
-		AfterEffectElement once = null, clamp = null, loop = null, section = null, sectionClamp = null, sectionLoop = null;
-		Build(() => {
-			once = Ae("Once", false); clamp = Ae("Clamp", false, true); loop = Ae("Loop", true);
-			section = Ae("Section", false, false, 5, 10); sectionClamp = Ae("SectionClamp", false, true, 5, 10); sectionLoop = Ae("SectionLoop", true, false, 5, 10);
-		});
+		AfterEffectElement once = Ae(false, false), clamp = Ae(false, true), loop = Ae(true, false);
+		AfterEffectElement section = Ae(false, false, 5, 10), sectionClamp = Ae(false, true, 5, 10), sectionLoop = Ae(true, false, 5, 10);
+		Open();
 		int stops = 0;
 		once.onStopEvent += () => stops++;
 		foreach (var e in new[] { once, clamp, loop, section, sectionClamp, sectionLoop }) e.Play();
 		Assert.Equal(5, Frame(section));
 		EngineHost.Run(0.5f);
-		Assert.True(once.isPlaying && Frame(once) == 15 && !section.isPlaying && !sectionClamp.isPlaying);
-		Assert.Equal(new[] { 5, 10 }, new[] { Frame(section), Frame(sectionClamp) });
+		Assert.True(once.isPlaying && Frame(once) == 15 && !section.isPlaying && Frame(section) == 5 && !sectionClamp.isPlaying && Frame(sectionClamp) == 10);
+		Assert.True(loop.TestIfOnOrPassedFrame(15));
+		loop.afterAffectAnim.currentFrame = 2; // as if it wrapped: 20 was passed since the last update, 10 before it
+		Assert.True(loop.TestIfOnOrPassedFrame(20) && !loop.TestIfOnOrPassedFrame(10));
 		EngineHost.Run(0.6f);
-		Assert.True(!once.isPlaying && !clamp.isPlaying && loop.isPlaying && sectionLoop.isPlaying);
-		Assert.Equal(new[] { 0, 29 }, new[] { Frame(once), Frame(clamp) });
+		Assert.True(!once.isPlaying && Frame(once) == 0 && stops == 1 && !clamp.isPlaying && Frame(clamp) == 29 && loop.isPlaying && sectionLoop.isPlaying);
 		Assert.InRange(Frame(sectionLoop), 5, 10);
-		Assert.Equal(1, stops);
 	}
 
 	[Fact]
 	public void PausedElementGoesOnAndASecondElementTakesTheAnimation()
 	{
-		AfterEffectElement pause = null, other = null;
-		Build(() => {
-			pause = Ae("Pause", true);
-			pause.pauseOnStop = true; pause.restartOnPlay = false;
-			other = pause.gameObject.AddComponent<AfterEffectElement>();
-			other.playOnlySection = true; other.sectionStartFrame = 20; other.sectionEndFrame = 25;
-		});
+		var pause = Ae(true, false);
+		pause.pauseOnStop = true; pause.restartOnPlay = false;
+		var other = pause.gameObject.AddComponent<AfterEffectElement>();
+		other.playOnlySection = true; other.sectionStartFrame = 20; other.sectionEndFrame = 25;
+		Open();
 		pause.Play();
 		EngineHost.Run(0.3f);
 		pause.Stop();
@@ -54,124 +48,78 @@ public class AnimationTests : PageScene
 		pause.Play();
 		EngineHost.Step(2);
 		Assert.Equal(10, Frame(pause));
-		Assert.Same(pause, pause.afterAffectAnim.elementCurrentlyControlling);
 		other.Play();
-		Assert.True(!pause.isPlaying && other.isPlaying && Frame(other) == 20);
-		Assert.Same(other, pause.afterAffectAnim.elementCurrentlyControlling);
+		Assert.True(!pause.isPlaying && other.isPlaying && Frame(other) == 20 && pause.afterAffectAnim.elementCurrentlyControlling == other);
 	}
 
 	[Fact]
-	public void FrameTestsCountAPassedFrameAcrossAWrap()
+	public void ObservedAnimationMovesAnObjectAndPlaysElementsOnItsFrames()
 	{
-		AfterEffectElement e = null;
-		Build(() => e = Ae("Water", true));
-		e.Play();
-		EngineHost.Run(28 / 30f);
-		Assert.Equal(28, Frame(e));
-		Assert.True(e.TestIfOnOrPassedFrame(28));
-		e.afterAffectAnim.currentFrame = 2;
-		Assert.True(e.TestIfOnOrPassedFrame(29));
-		Assert.False(e.TestIfOnOrPassedFrame(20));
-	}
-
-	[Fact]
-	public void ObjectSitsUnderTheAlternateParentForTheFrameWindow()
-	{
-		AfterEffectAnimation anim = null; ChangeAEParentByFrame change = null; Transform home = null, hand = null;
-		Build(() => {
-			anim = Add<AfterEffectAnimation>("Anim");
-			home = new GameObject("Home").transform; hand = new GameObject("Hand").transform;
-			change = Add<ChangeAEParentByFrame>("Cup");
-			change.transform.parent = home; change.transform.position = new Vector3(1, 1, 0);
-			change.AEObserved = anim; change.defaultParent = home; change.alternateParent = hand;
-		});
+		var anim = Add<AfterEffectAnimation>("Anim");
+		Transform home = Add<SpriteRenderer>("Home").transform, hand = Add<SpriteRenderer>("Hand").transform;
+		var cup = Add<ChangeAEParentByFrame>("Cup");
+		cup.transform.parent = home; cup.transform.position = new Vector3(1, 1, 0);
+		cup.AEObserved = anim; cup.defaultParent = home; cup.alternateParent = hand;
+		var c = Counter("C"); var loop = Looper("Loop");
+		var a = anim.gameObject.AddComponent<PlayElementOnAEAnim>(); a.AEObserved = anim; a.element = c; a.frameToPlayOn = 3;
+		var b = anim.gameObject.AddComponent<PlayElementOnAEAnim>(); b.AEObserved = anim; b.element = loop; b.stopWhenAEStops = true;
+		Open();
 		EngineHost.Run(0.25f);
-		Assert.Same(hand, change.transform.parent);
+		Assert.Same(hand, cup.transform.parent);
 		hand.position = new Vector3(5, 0, 0);
-		Assert.Equal(new Vector3(6, 1, 0), change.transform.position);
+		Assert.Equal(new Vector3(6, 1, 0), cup.transform.position);
 		EngineHost.Run(0.2f);
-		Assert.Same(home, change.transform.parent);
-		Assert.Equal(new Vector3(1, 1, 0), change.transform.position);
-	}
-
-	[Fact]
-	public void ObservedAnimationFramePlaysTheElementEachLoop()
-	{
-		AfterEffectAnimation anim = null; MoveElement c = null; AfterEffectElement loop = null;
-		Build(() => {
-			anim = Add<AfterEffectAnimation>("Anim");
-			anim.totalFrames = 10;
-			c = Counter("C"); loop = Looper("Loop");
-			var a = anim.gameObject.AddComponent<PlayElementOnAEAnim>(); a.AEObserved = anim; a.element = c; a.frameToPlayOn = 3;
-			var b = anim.gameObject.AddComponent<PlayElementOnAEAnim>(); b.AEObserved = anim; b.element = loop; b.stopWhenAEStops = true;
-		});
+		Assert.True(cup.transform.parent == home && cup.transform.position == new Vector3(1, 1, 0));
 		EngineHost.Run(1);
-		Assert.Equal(3, Plays(c));
-		Assert.True(loop.isPlaying);
+		Assert.True(Plays(c) == 2 && loop.isPlaying);
 		anim.Stop();
 		EngineHost.Step();
 		Assert.False(loop.isPlaying);
 	}
 
 	[Fact]
-	public void HarmonyElementReturnsToStartOrHoldsTheEnd()
+	public void HarmonyAnimationsPlayTheirFramesAndEnds()
 	{
-		HarmonyAnimElement section = null, clamp = null, loop = null;
-		Build(() => {
-			section = Add<HarmonyAnimElement>("Section", typeof(HarmonyAnimation));
-			section.playOnlySection = true; section.sectionStartFrame = 5; section.sectionEndFrame = 9;
-			clamp = Add<HarmonyAnimElement>("Clamp", typeof(HarmonyAnimation)); clamp.clampOnEnd = true;
-			loop = Add<HarmonyAnimElement>("Loop", typeof(HarmonyAnimation)); loop.loop = true;
-		});
+		var section = Add<HarmonyAnimElement>("Section", typeof(HarmonyAnimation));
+		section.playOnlySection = true; section.sectionStartFrame = 5; section.sectionEndFrame = 9;
+		var clamp = Add<HarmonyAnimElement>("Clamp", typeof(HarmonyAnimation)); clamp.clampOnEnd = true;
+		var loop = Add<HarmonyAnimElement>("Loop", typeof(HarmonyAnimation)); loop.loop = true;
+		var still = Add<HarmonyAnimStartAtFrame>("Still", typeof(HarmonyAnimation), typeof(HarmonyAnimElement));
+		still.frameToStartOn = 7;
+		var step = Add<StepAnimation>("Step").GetComponent<HarmonyAnimation>();
+		var legacy = Add<LoopAnimation>("Legacy", typeof(Animation)).GetComponent<Animation>();
+		legacy.clip = new AnimationClip();
+		Open();
+		EngineHost.Step();
 		section.Play(); clamp.Play(); loop.Play();
 		EngineHost.Run(0.1f);
-		Assert.Equal(new[] { 7f, 3f }, new[] { section.harmonyAnimation.currentFrame, clamp.harmonyAnimation.currentFrame });
+		System.Func<float[]> frames = () => new[] { section.harmonyAnimation.currentFrame, clamp.harmonyAnimation.currentFrame, still.animElement.harmonyAnimation.currentFrame, step.currentFrame };
+		Assert.Equal(new[] { 7f, 3f, 7f, 3f }, frames());
 		EngineHost.Run(1.1f);
-		Assert.True(!section.isPlaying && !clamp.isPlaying && loop.isPlaying);
-		Assert.Equal(new[] { 5f, 24f }, new[] { section.harmonyAnimation.currentFrame, clamp.harmonyAnimation.currentFrame });
-	}
-
-	[Fact]
-	public void HarmonyAndLegacyAnimationsStartThemselves()
-	{
-		HarmonyAnimation still = null, step = null; Animation legacy = null;
-		Build(() => {
-			still = Add<HarmonyAnimStartAtFrame>("Still", typeof(HarmonyAnimation), typeof(HarmonyAnimElement)).GetComponent<HarmonyAnimation>();
-			still.GetComponent<HarmonyAnimStartAtFrame>().frameToStartOn = 7;
-			step = Add<StepAnimation>("Step").GetComponent<HarmonyAnimation>();
-			legacy = Add<Animation>("Legacy", typeof(LoopAnimation));
-			legacy.clip = new AnimationClip();
-		});
-		EngineHost.Run(0.55f);
-		Assert.Equal(new[] { 7f, 14f }, new[] { still.currentFrame, step.currentFrame });
-		EngineHost.Run(2);
-		Assert.Equal(new[] { 7f, 14f }, new[] { still.currentFrame, step.currentFrame });
-		Assert.True(legacy.wrapMode == WrapMode.Loop && legacy.isPlaying);
+		Assert.True(!section.isPlaying && !clamp.isPlaying && loop.isPlaying && legacy.wrapMode == WrapMode.Loop && legacy.isPlaying);
+		Assert.Equal(new[] { 5f, 24f, 7f, 6f }, frames());
 	}
 
 	[Fact]
 	public void SpriteElementDrivesItsAnimatorState()
 	{
-		SpriteElement fades = null, repeat = null, loop = null;
-		Build(() => {
-			fades = Add<SpriteElement>("Fades", typeof(Animator), typeof(SpriteRenderer));
-			fades.invisWhenNotPlaying = fades.fadeIn = fades.fadeOut = true; fades.fadeInSpeed = 2; fades.fadeOutNormalizedStartingTime = 0.5f;
-			repeat = Add<SpriteElement>("Repeat", typeof(Animator), typeof(SpriteRenderer)); repeat.ClampOnEnd = true;
-			loop = Add<SpriteElement>("Loop", typeof(Animator), typeof(SpriteRenderer)); loop.loop = true;
-		});
+		SpriteElement fades = Add<SpriteElement>("Fades", typeof(Animator), typeof(SpriteRenderer)),
+			repeat = Add<SpriteElement>("Repeat", typeof(Animator), typeof(SpriteRenderer)), loop = Add<SpriteElement>("Loop", typeof(Animator), typeof(SpriteRenderer));
+		fades.invisWhenNotPlaying = fades.fadeIn = fades.fadeOut = true; fades.fadeInSpeed = 2; fades.fadeOutNormalizedStartingTime = 0.5f;
+		repeat.ClampOnEnd = true; loop.loop = true;
+		Open();
 		EngineHost.Step();
-		Assert.Equal(0f, fades.renderer.material.color.a);
+		Material m = fades.renderer.material;
+		Assert.Equal(0f, m.color.a);
 		fades.Play(); repeat.Play(); loop.Play();
 		repeat.SetRepeatQueue(1);
 		EngineHost.Run(0.25f);
-		Assert.Equal(0.5f, fades.renderer.material.color.a, 2);
+		Assert.Equal(0.5f, m.color.a, 2);
 		EngineHost.Run(0.5f);
-		Assert.Equal(0.75f, fades.renderer.material.color.a, 1);
+		Assert.Equal(0.75f, m.color.a, 1);
 		EngineHost.Run(0.35f);
-		Assert.True(!fades.isPlaying && repeat.isPlaying && fades.renderer.material.color.a == 0f && !fades.GetComponent<Animator>().GetBool("ShouldPlay"));
-		EngineHost.Run(1);
-		Assert.True(!repeat.isPlaying && loop.isPlaying);
-		EngineHost.Run(1);
-		Assert.Equal(0.99f, repeat.GetComponent<Animator>().GetCurrentAnimatorStateInfo(0).normalizedTime);
+		Assert.True(!fades.isPlaying && m.color.a == 0f && !fades.GetComponent<Animator>().GetBool("ShouldPlay") && repeat.isPlaying);
+		EngineHost.Run(2);
+		Assert.True(!repeat.isPlaying && loop.isPlaying && repeat.GetComponent<Animator>().GetCurrentAnimatorStateInfo(0).normalizedTime == 0.99f);
 	}
 }

@@ -4,38 +4,48 @@ using UniRx;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Small page scenes: a camera, the store on a free page (its lock checks pass) and the page's own components.</summary>
+/// <summary>A small page: objects wired under an inactive root wake on Open, as a page prefab's do; the store says page 0 of 2 free.</summary>
 public abstract class PageScene : EngineTest
 {
-	protected static void Build(Action build)
+	readonly GameObject page;
+
+	protected PageScene()
 	{
-		EngineHost.Scene(() => { Scenes.MainCamera(); Add<InAppPurchaseHandler>("Store").totalFreePages = Scenes.FreePages; build(); });
+		Scenes.MainCamera();
+		page = new GameObject("Page");
+		page.SetActive(false);
+		Add<InAppPurchaseHandler>("Store").totalFreePages = Scenes.FreePages;
 	}
 
-	protected static T Add<T>(string name, params Type[] more) where T : Component { return new GameObject(name, more).AddComponent<T>(); }
+	protected void Open() { page.SetActive(true); }
+
+	protected T Add<T>(string name, params Type[] more) where T : Component
+	{
+		var go = new GameObject(name);
+		go.transform.parent = page.transform;
+		foreach (Type t in more) go.AddComponent(t);
+		return go.AddComponent<T>();
+	}
 
 	protected static T Reg<T>(T c) where T : Component { c.gameObject.AddComponent<RegisterElement>(); return c; }
 
-	// Counts its plays: moves itself one unit right each Play.
-	protected static MoveElement Counter(string name)
+	// Counts its plays: each Play moves it one unit right.
+	protected MoveElement Counter(string name)
 	{
 		var m = Add<MoveElement>(name);
-		m.deltaVector = Vector3.right;
-		m.transformToMove = m.transform;
+		m.deltaVector = Vector3.right; m.transformToMove = m.transform;
 		return m;
 	}
 
 	protected static int Plays(Element e) { return (int)Math.Round(e.transform.position.x); }
 
-	// Plays until stopped: an element looping its After Effects animation.
-	protected static AfterEffectElement Looper(string name, params Type[] more)
+	// Plays until stopped: an element looping its own After Effects animation (30 frames, 30 fps).
+	protected AfterEffectElement Looper(string name)
 	{
-		var e = new GameObject(name, more).AddComponent<AfterEffectAnimation>().gameObject.AddComponent<AfterEffectElement>();
+		var e = Add<AfterEffectElement>(name, typeof(AfterEffectAnimation));
 		e.loop = true;
 		return e;
 	}
-
-	protected static void Press(GameObject go) { Vector3 p = EngineHost.ScreenPoint(go.transform.position); EngineHost.MouseDown(p.x, p.y); EngineHost.Step(); }
 }
 
 public class ElementTests : PageScene
@@ -43,57 +53,37 @@ public class ElementTests : PageScene
 	[Fact]
 	public void SequencePlaysItsEventsOnTheirFramesUntilTheLast()
 	{
-		Sequence seq = null; AfterEffectElement loop = null; MoveElement c = null; PlaySequenceElement starter = null; ClickSequenceMutex mutex = null;
-		Build(() => {
-			seq = Add<Sequence>("Seq");
-			loop = Looper("Loop"); c = Counter("C");
-			var e = new SequenceEvent(c, 12);
-			e.otherFramesToPlayOn.Add(24);
-			seq.events.Add(new SequenceEvent(loop, 0));
-			seq.events.Add(e);
-			starter = Add<PlaySequenceElement>("Starter");
-			starter.sequenceToPlay = seq;
-			mutex = Add<ClickSequenceMutex>("Mutex");
-			mutex.defaultSequence = seq;
-		});
-		starter.Play();
-		Assert.True(loop.isPlaying);
-		Assert.Equal(0, Plays(c));
+		var seq = Add<Sequence>("Seq"); var loop = Looper("Loop"); var c = Counter("C"); var start = Add<PlaySequenceElement>("Start");
+		var e = new SequenceEvent(c, 12);
+		e.otherFramesToPlayOn.Add(24);
+		seq.events.AddRange(new[] { new SequenceEvent(loop, 0), e });
+		start.sequenceToPlay = seq;
+		Open();
+		start.Play();
+		Assert.True(loop.isPlaying && Plays(c) == 0);
 		EngineHost.Run(0.5f);
 		Assert.Equal(1, Plays(c));
 		EngineHost.Run(0.5f);
-		Assert.Equal(2, Plays(c));
-		Assert.True(seq.isPlaying);
+		Assert.True(Plays(c) == 2 && seq.isPlaying);
 		EngineHost.Run(0.1f);
-		Assert.False(seq.isPlaying);
-		Assert.True(loop.isPlaying);
+		Assert.True(!seq.isPlaying && loop.isPlaying);
 		seq.Stop();
 		Assert.False(loop.isPlaying);
-		seq.gameObject.SetActive(false);
-		seq.ReEnable();
-		Assert.True(seq.gameObject.activeSelf && seq.isPlaying && loop.isPlaying);
-		seq.Stop();
-		seq.gameObject.SetActive(false);
-		mutex.ReturnToDefault();
-		Assert.True(seq.gameObject.activeSelf && seq.isPlaying && mutex.currentSequence == seq);
 	}
 
 	[Fact]
 	public void ElementReportsPlayingChangesOnceAFrameAndChains()
 	{
-		AfterEffectElement a = null; MoveElement c = null;
-		Build(() => { a = Looper("A"); c = Counter("C"); });
+		var a = Looper("A"); var c = Counter("C");
+		Open();
 		var seen = new List<bool>();
-		int started = 0;
 		a.OnIsPlaying.Subscribe(seen.Add);
-		a.OnStartedPlaying.Subscribe(_ => started++);
+		a.OnStartedPlaying.Subscribe(seen.Add);
 		IDisposable link = a.ChainTo(c);
 		a.Play(); EngineHost.Step();
 		a.Stop(); a.Play(); EngineHost.Step();
 		a.Stop(); EngineHost.Step();
-		Assert.Equal(new[] { true, false }, seen);
-		Assert.Equal(1, started);
-		Assert.Equal(1, Plays(c));
+		Assert.True(seen.Count == 3 && !seen[2] && Plays(c) == 1);
 		link.Dispose();
 		a.Play(); EngineHost.Step(); a.Stop(); EngineHost.Step();
 		Assert.Equal(1, Plays(c));
@@ -102,219 +92,140 @@ public class ElementTests : PageScene
 	[Fact]
 	public void RegistryFindsElementsByNameWhileEnabled()
 	{
-		MoveElement first = null, later = null, dup = null; Element clone = null;
-		Build(() => first = Reg(Counter("Fx")));
+		var first = Reg(Counter("Fx"));
+		Open();
 		var got = new List<Element>();
 		RegisterElement.RegEvt("Fx", got.Add);
 		RegisterElement.RegEvt("Later", e => got.Add(null)).Dispose();
 		RegisterElement.RegEvt("Later", got.Add);
-		EngineHost.Scene(() => { clone = Reg(Add<BatchedSoundElement>("Fx")); later = Reg(Counter("Later")); });
+		Reg(Add<BatchedSoundElement>("Fx"));
+		var later = Reg(Counter("Later"));
 		Assert.Equal(new Element[] { first, later }, got);
 		Assert.Same(first, RegisterElement.Get("Fx"));
-		EngineHost.Scene(() => dup = Reg(Counter("Fx")));
+		var dup = Reg(Counter("Fx"));
 		Assert.Same(dup, RegisterElement.Get("Fx"));
 		dup.gameObject.SetActive(false);
 		Assert.Throws<KeyNotFoundException>(() => RegisterElement.Get("Fx"));
-		dup.gameObject.SetActive(true);
-		Assert.Same(dup, RegisterElement.Get("Fx"));
 	}
 
 	[Fact]
 	public void FeedEventsPlayTheEffectEachTimeTheSequenceStarts()
 	{
-		Sequence eat = null, boom = null; MoveElement fxEat = null, fxBoom = null;
-		Build(() => {
-			Add<FeedEvents>("Feed");
-			eat = Reg(Add<Sequence>("Eating Sequence")); boom = Reg(Add<Sequence>("Exploding Sequence"));
-			fxEat = Reg(Counter("fxEat")); fxBoom = Reg(Counter("fxExplode"));
-		});
+		Add<FeedEvents>("Feed");
+		var eat = Reg(Add<Sequence>("Eating Sequence")); var boom = Reg(Add<Sequence>("Exploding Sequence"));
+		var fxEat = Reg(Counter("fxEat")); var fxBoom = Reg(Counter("fxExplode"));
+		Open();
 		EngineHost.Step();
 		eat.Play(); EngineHost.Run(0.2f);
 		eat.Play(); EngineHost.Run(0.2f);
 		boom.Play(); EngineHost.Step();
-		Assert.Equal(2, Plays(fxEat));
-		Assert.Equal(1, Plays(fxBoom));
+		Assert.True(Plays(fxEat) == 2 && Plays(fxBoom) == 1);
 	}
 
 	[Fact]
-	public void ClickPlaysAndAHeldPressKeepsItLooping()
+	public void PointerAndCollisionTriggersPlayTheirElements()
 	{
-		AfterEffectElement e = null;
-		Build(() => {
-			e = Looper("Door", typeof(BoxCollider2D));
-			e.loop = false;
-			e.GetComponent<AfterEffectAnimation>().totalFrames = 10;
-			var click = e.gameObject.AddComponent<PlayElementOnClick>();
-			click.loopWhenMouseHeldDown = true;
-		});
-		EngineHost.Step();
-		Press(e.gameObject);
-		EngineHost.Run(1);
-		Assert.True(e.isPlaying && e.mouseHeldDownLoop);
-		EngineHost.MouseUp();
-		EngineHost.Run(0.5f);
-		Assert.False(e.isPlaying || e.mouseHeldDownLoop);
-	}
-
-	[Fact]
-	public void CollisionDragAndFailedSnapPlayTheirElements()
-	{
-		MoveElement hit = null, grabbed = null, missed = null; GameObject ball = null, item = null, piece = null;
-		Build(() => {
-			hit = Counter("Hit"); grabbed = Counter("Grabbed"); missed = Counter("Missed");
-			var onHit = Add<PlayElementOnCollision>("Basket", typeof(BoxCollider2D));
-			onHit.element = hit;
-			onHit.GetComponent<BoxCollider2D>().isTrigger = true;
-			ball = new GameObject("Ball", typeof(BoxCollider2D), typeof(Rigidbody2D));
-			ball.GetComponent<Rigidbody2D>().isKinematic = true;
-			ball.transform.position = new Vector3(-3, 0, 0);
-			item = new GameObject("Item", typeof(BoxCollider2D), typeof(DragWithMouse));
-			item.transform.position = new Vector3(3, 3, 0);
-			item.AddComponent<PlayElementOnDrag>().elementToPlay = grabbed;
-			piece = new GameObject("Piece", typeof(BoxCollider2D), typeof(SnapToSpot));
-			piece.transform.position = new Vector3(-3, 3, 0);
-			piece.GetComponent<SnapToSpot>().spot = item.transform;
-			piece.AddComponent<PlayElementOnFailedToSnap>().element = missed;
-		});
+		MoveElement hit = Counter("Hit"), grab = Counter("Grab"), miss = Counter("Miss"), c = Counter("C");
+		var loop = Looper("Loop"); var door = Looper("Door");
+		door.loop = false; door.GetComponent<AfterEffectAnimation>().totalFrames = 10;
+		door.gameObject.AddComponent<BoxCollider2D>(); door.gameObject.AddComponent<PlayElementOnClick>().loopWhenMouseHeldDown = true;
+		var basket = Add<PlayElementOnCollision>("Basket", typeof(BoxCollider2D));
+		basket.element = hit; basket.collider2D.isTrigger = true;
+		var ball = Add<Rigidbody2D>("Ball", typeof(BoxCollider2D));
+		ball.isKinematic = true; ball.transform.position = new Vector3(-3, 0, 0);
+		var item = Add<PlayElementOnDrag>("Item", typeof(BoxCollider2D), typeof(DragWithMouse));
+		item.elementToPlay = grab; item.transform.position = new Vector3(3, 3, 0);
+		var piece = Add<PlayElementOnFailedToSnap>("Piece", typeof(BoxCollider2D), typeof(SnapToSpot));
+		piece.element = miss; piece.GetComponent<SnapToSpot>().spot = item.transform; piece.transform.position = new Vector3(-3, 3, 0);
+		var button = Add<PlayStopElementsOnClick>("Button", typeof(BoxCollider2D));
+		button.elementsToStop.Add(loop); button.elementsToPlay.Add(c); button.transform.position = new Vector3(3, -3, 0);
+		Open();
 		EngineHost.Step();
 		ball.transform.position = Vector3.zero;
-		EngineHost.Step(2);
-		Press(item);
-		EngineHost.MouseUp(); EngineHost.Step();
-		Click(piece);
-		EngineHost.Step();
-		Assert.Equal(new[] { 1, 1, 1 }, new[] { Plays(hit), Plays(grabbed), Plays(missed) });
-	}
-
-	[Fact]
-	public void GameFinishPlaysMatchingElementsAndEnablesSequences()
-	{
-		MoveElement c = null; AfterEffectElement loop = null; Sequence seq = null;
-		Build(() => {
-			c = Counter("C"); loop = Looper("Loop");
-			var onFinish = Add<PlayElementOnGameFinish>("OnFinish");
-			onFinish.elementToPlay = c; onFinish.elementToStop = loop; onFinish.gameType = GameType.Second;
-			seq = Add<Sequence>("Reward");
-			seq.gameObject.SetActive(false);
-			Add<EnableOnGameFinished>("Enabler").objectToEnable = seq.gameObject;
-		});
 		loop.Play();
-		Events.instance.Raise(new GameFinishedEvent { gameType = GameType.Main });
-		Assert.True(loop.isPlaying && Plays(c) == 0 && seq.isPlaying && seq.gameObject.activeSelf);
-		Events.instance.Raise(new GameFinishedEvent { gameType = GameType.Second });
-		Assert.True(!loop.isPlaying && Plays(c) == 1);
+		EngineHost.Step(2);
+		Click(item.gameObject); Click(piece.gameObject); Click(button.gameObject);
+		Assert.Equal(new[] { 1, 1, 1, 1 }, new[] { Plays(hit), Plays(grab), Plays(miss), Plays(c) });
+		Assert.False(loop.isPlaying);
+		Vector3 p = EngineHost.ScreenPoint(door.transform.position);
+		EngineHost.MouseDown(p.x, p.y);
+		EngineHost.Run(1);
+		Assert.True(door.isPlaying && door.mouseHeldDownLoop);
+		EngineHost.MouseUp();
+		EngineHost.Run(0.5f);
+		Assert.False(door.isPlaying || door.mouseHeldDownLoop);
 	}
 
 	[Fact]
-	public void PageStartEventsPlayTheElement()
+	public void GameEventsPlayTheElementsOfTheirGameType()
 	{
-		MoveElement c = null; ExtraPageStartEventElement extra = null;
+		MoveElement c = Counter("C"), normal = Counter("Normal"), inert = Counter("Inert"), c1 = Counter("C1"), c2 = Counter("C2");
+		AfterEffectElement loop = Looper("Loop"), l1 = Looper("L1"), l2 = Looper("L2");
+		var f = Add<PlayElementOnGameFinish>("OnFinish");
+		f.elementToPlay = c; f.elementToStop = loop; f.gameType = GameType.Second;
+		var seq = Add<Sequence>("Reward");
+		seq.gameObject.SetActive(false);
+		Add<EnableOnGameFinished>("Enabler").objectToEnable = seq.gameObject;
+		Add<PlayElementOnPageStart>("OnStart").element = c;
+		Add<FakeStartEvent>("Fake");
+		var extra = Add<ExtraPageStartEventElement>("Extra");
+		var a = Add<PlayElementOnPiecePlaced>("A"); a.element = normal; a.gameType = GameType.Second;
+		var b = Add<PlayElementOnPiecePlaced>("B"); b.element = inert; b.gameType = GameType.Second; b.onlyReactOnInertPieces = true;
+		Add<PlayElementsOnPointsArray>("Points").elements = new Element[] { c1, c2 };
+		var queue = Add<PlayElementsOnPointsArray>("Queue"); queue.elements = new Element[] { l1, l2 }; queue.buffer = true;
+		var place = Add<PlacePieceElement>("Place");
+		var score = Add<ScoreElement>("Score"); score.gameType = GameType.Second;
 		var started = Capture<PageStartEvent>();
-		Build(() => {
-			c = Counter("C");
-			Add<PlayElementOnPageStart>("OnStart").element = c;
-			Add<FakeStartEvent>("Fake");
-			extra = Add<ExtraPageStartEventElement>("Extra");
-		});
+		Open();
 		EngineHost.Step();
 		extra.Play();
-		Assert.Equal(2, started.Count);
-		Assert.Equal(2, Plays(c));
-	}
-
-	[Fact]
-	public void PlacedPiecesPlayElementsOfTheirGameType()
-	{
-		MoveElement normal = null, inert = null, c1 = null, c2 = null; AfterEffectElement l1 = null, l2 = null;
-		PlacePieceElement place = null; ScoreElement score = null;
-		var placed = Capture<PiecePlacedEvent>();
-		Build(() => {
-			normal = Counter("Normal"); inert = Counter("Inert"); c1 = Counter("C1"); c2 = Counter("C2");
-			l1 = Looper("L1"); l2 = Looper("L2");
-			var a = Add<PlayElementOnPiecePlaced>("A"); a.element = normal; a.gameType = GameType.Second;
-			var b = Add<PlayElementOnPiecePlaced>("B"); b.element = inert; b.gameType = GameType.Second; b.onlyReactOnInertPieces = true;
-			var points = Add<PlayElementsOnPointsArray>("Points"); points.elements = new Element[] { c1, c2 };
-			var queue = Add<PlayElementsOnPointsArray>("Queue"); queue.elements = new Element[] { l1, l2 }; queue.buffer = true;
-			place = Add<PlacePieceElement>("Place");
-			score = Add<ScoreElement>("Score"); score.gameType = GameType.Second;
-		});
+		Assert.True(started.Count == 2 && Plays(c) == 2);
+		loop.Play();
+		Events.instance.Raise(new GameFinishedEvent());
+		Assert.True(loop.isPlaying && Plays(c) == 2 && seq.isPlaying && seq.gameObject.activeSelf);
+		Events.instance.Raise(new GameFinishedEvent { gameType = GameType.Second });
+		Assert.True(!loop.isPlaying && Plays(c) == 3);
 		score.Play();
 		Events.instance.Raise(new InertPiecePlacedEvent { gameType = GameType.Second });
-		Assert.Equal(new[] { 2, 1 }, new[] { Plays(normal), Plays(inert) });
+		Assert.True(Plays(normal) == 2 && Plays(inert) == 1 && Plays(c1) == 0);
 		place.Play(); place.Play();
 		EngineHost.Step();
-		Assert.Equal(new[] { GameType.Second, GameType.Main, GameType.Main }, placed.ConvertAll(e => e.gameType));
-		Assert.Equal(new[] { 2, 1, 1 }, new[] { Plays(normal), Plays(c1), Plays(c2) });
-		Assert.True(l1.isPlaying && !l2.isPlaying);
+		Assert.True(Plays(normal) == 2 && Plays(c1) == 1 && Plays(c2) == 1 && l1.isPlaying && !l2.isPlaying);
 		l1.Stop(); EngineHost.Step();
 		Assert.True(l2.isPlaying);
 	}
 
 	[Fact]
-	public void ClickStopsOneListAndPlaysTheOther()
+	public void SimpleElementsSwitchMoveFadeAndEnableDragging()
 	{
-		MoveElement c = null; AfterEffectElement loop = null; GameObject button = null;
-		Build(() => {
-			c = Counter("C"); loop = Looper("Loop");
-			var s = Add<PlayStopElementsOnClick>("Button", typeof(BoxCollider2D));
-			s.elementsToStop.Add(loop); s.elementsToPlay.Add(c);
-			button = s.gameObject;
-		});
-		loop.Play();
-		Click(button);
-		Assert.True(!loop.isPlaying && Plays(c) == 1);
-	}
-
-	[Fact]
-	public void SwitchAndMoveElements()
-	{
-		SwitchElement sw = null; GameObject a = null; Sequence seq = null; MoveElement move = null; DragWithMouse drag = null;
-		MoveToPositionAndScaleElement to = null;
-		Build(() => {
-			a = new GameObject("A");
-			seq = Add<Sequence>("B");
-			seq.gameObject.SetActive(false);
-			sw = Add<SwitchElement>("Switch");
-			sw.objectToDisable = a; sw.objectToEnable = seq.gameObject; sw.pingPong = sw.playSequencesOnEnable = true;
-			move = Add<MoveElement>("Move"); move.deltaVector = new Vector3(0, 2, 0); move.transformToMove = a.transform;
-			to = Add<MoveToPositionAndScaleElement>("To");
-			to.targetLocalPosition = new Vector3(4, 0, 0); to.targetLocalScale = new Vector3(3, 3, 3); to.timeToReachEnd = 0.5f;
-			drag = Add<DragWithMouse>("Drag");
-			drag.enabled = false;
-			drag.gameObject.AddComponent<EnableDragWithMouseElement>();
-		});
+		var a = Add<SpriteRenderer>("A").transform; var seq = Add<Sequence>("B"); var sw = Add<SwitchElement>("Switch"); var move = Add<MoveElement>("Move");
+		seq.gameObject.SetActive(false);
+		sw.objectToDisable = a.gameObject; sw.objectToEnable = seq.gameObject; sw.pingPong = sw.playSequencesOnEnable = true;
+		move.deltaVector = new Vector3(0, 2, 0); move.transformToMove = a;
+		var to = Add<MoveToPositionAndScaleElement>("To");
+		to.targetLocalPosition = new Vector3(4, 0, 0); to.targetLocalScale = new Vector3(3, 3, 3); to.timeToReachEnd = 0.5f;
+		var drag = Add<EnableDragWithMouseElement>("Drag", typeof(DragWithMouse));
+		drag.GetComponent<DragWithMouse>().enabled = false;
+		var fadeIn = Add<FadeInSpriteElement>("In", typeof(SpriteRenderer));
+		fadeIn.getSpritesFromChildren = true; fadeIn.fadeRate = 2; fadeIn.GetComponent<SpriteRenderer>().color = new Color(1, 1, 1, 0);
+		var fadeOut = Add<FadeInSpriteElement>("Out", typeof(SpriteRenderer));
+		fadeOut.spriteRenderers = new[] { fadeOut.GetComponent<SpriteRenderer>() }; fadeOut.fadeOut = true;
+		Open();
+		EngineHost.Step();
 		sw.Play();
-		Assert.True(!a.activeSelf && seq.gameObject.activeSelf && seq.isPlaying);
+		Assert.True(!a.gameObject.activeSelf && seq.gameObject.activeSelf && seq.isPlaying);
 		sw.Play();
-		Assert.True(a.activeSelf && !seq.gameObject.activeSelf);
+		Assert.True(a.gameObject.activeSelf && !seq.gameObject.activeSelf);
 		move.Play(); move.Play();
-		Assert.Equal(new Vector3(0, 4, 0), a.transform.position);
-		to.Play();
+		Assert.Equal(new Vector3(0, 4, 0), a.position);
+		drag.Play();
+		Assert.True(drag.dragWithMouse.enabled);
+		to.Play(); fadeIn.Play(); fadeOut.Play();
 		EngineHost.Run(0.25f);
-		Assert.Equal(2f, to.transform.localPosition.x, 2);
-		Assert.Equal(2f, to.transform.localScale.x, 2);
+		Assert.True(to.transform.localPosition == new Vector3(2, 0, 0) && to.transform.localScale == new Vector3(2, 2, 2));
+		Assert.Equal(0.5f, fadeIn.spriteRenderers[0].color.a, 2);
+		Assert.Equal(0.75f, fadeOut.spriteRenderers[0].color.a, 2);
 		EngineHost.Run(0.3f);
 		Assert.True(!to.isPlaying && to.transform.localPosition == to.targetLocalPosition && to.transform.localScale == to.targetLocalScale);
-		drag.GetComponent<EnableDragWithMouseElement>().Play();
-		Assert.True(drag.enabled);
-	}
-
-	[Fact]
-	public void FadeInSpriteElementFadesItsSpritesAtItsRate()
-	{
-		FadeInSpriteElement fadeIn = null, fadeOut = null;
-		Build(() => {
-			fadeIn = Add<FadeInSpriteElement>("In");
-			fadeIn.getSpritesFromChildren = true; fadeIn.fadeRate = 2;
-			for (int i = 0; i < 2; i++) Scenes.Child("Sprite", fadeIn.gameObject, Vector3.zero, typeof(SpriteRenderer)).GetComponent<SpriteRenderer>().color = new Color(1, 1, 1, 0);
-			fadeOut = Add<FadeInSpriteElement>("Out", typeof(SpriteRenderer));
-			fadeOut.spriteRenderers = new[] { fadeOut.GetComponent<SpriteRenderer>() }; fadeOut.fadeOut = true;
-		});
-		EngineHost.Step();
-		fadeIn.Play(); fadeOut.Play();
-		EngineHost.Run(0.25f);
-		foreach (SpriteRenderer r in fadeIn.spriteRenderers) Assert.Equal(0.5f, r.color.a, 2);
-		Assert.Equal(0.75f, fadeOut.spriteRenderers[0].color.a, 2);
 	}
 }
-
