@@ -13,6 +13,7 @@ public static partial class Scenes
 		EngineHost.RegisterScene("Book", Book);
 		EngineHost.RegisterScene("WebDAVConnect", () => { MainCamera(); new GameObject("WebDAVConnect", typeof(WebDAVConnect)); });
 		EngineHost.RegisterScene("WebDAVBrowse", () => { MainCamera(); new GameObject("WebDAVBrowse", typeof(WebDAVBrowse)); });
+		EngineHost.RegisterScene("PageTurner", PageTurnerScene);
 	}
 
 	public static Camera MainCamera()
@@ -70,6 +71,7 @@ public static partial class Scenes
 		menu.continueMenu = continueMenu;
 		menu.purchasePage = purchasePage;
 		menu.purchaseCompletedPage = purchaseCompleted;
+		BookMenu(menu);
 
 		GameObject curl = Child("Rotate Page", null, new Vector3(0, 0, -1), typeof(MeshRenderer), typeof(MeshMorpher), typeof(RotatePage));
 		curl.GetComponent<RotatePage>().harmonyCamera = harmony.GetComponent<Camera>();
@@ -92,5 +94,6 @@ public static partial class Scenes
 		for (int i = 0; i < PageCount; i++) pages.pagePaths.Add("Pages/Page" + i);
 		pages.uploadingPage = uploading;
 		pages.mainButtons = buttons.transform;
+		BookLanguageAndSound(mainMenu);
 	}
 }
