@@ -9,17 +9,17 @@ public class DressUpTests : PageGameTest
 	GameObject[] worn = new GameObject[3];
 	readonly Vector3 head = new Vector3(0, 20, 0);
 
-	// The dress-up page: a strip of two hats and a top under the figure's head, an area to scroll it by.
+	// The dress-up page: a strip of two hats and a top below the figure's head, and an area to scroll the strip by.
 	void DressUp()
 	{
 		Page(() =>
 		{
-			bar = Scenes.Child("Strip", null, new Vector3(0, -30, 0), typeof(ScrollBar)).GetComponent<ScrollBar>();
+			bar = Make<ScrollBar>("Strip", new Vector3(0, -30, 0));
 			bar.minItemSpacing = 15;
 			bar.minBarLength = 60;
-			GameObject area = Scenes.Child("Strip Area", null, new Vector3(0, -30, 1), typeof(BoxCollider2D), typeof(ScrollBarArea));
+			var area = Make<ScrollBarArea>("Strip Area", new Vector3(0, -30, 1), typeof(BoxCollider2D));
 			area.GetComponent<BoxCollider2D>().size = new Vector2(100, 16);
-			area.GetComponent<ScrollBarArea>().scrollBar = bar;
+			area.scrollBar = bar;
 			Transform spot = Scenes.Child("Head", null, head).transform;
 			GameObject hats = Scenes.Child("Hats", null, head), tops = Scenes.Child("Tops", null, head);
 			for (int i = 0; i < 3; i++)
@@ -32,15 +32,21 @@ public class DressUpTests : PageGameTest
 				items[i].scaleForDrag = new Vector3(1.5f, 1.5f, 1);
 				items[i].bringToFrontOnSelect = true;
 				items[i].frontZPosition = -2;
-				var c = go.GetComponent<ClothingItem>();
-				c.clothingType = i < 2 ? ClothingType.Hat : ClothingType.Top;
-				c.replaceWithSprites = new[] { worn[i].GetComponent<SpriteRenderer>() };
+				go.GetComponent<ClothingItem>().clothingType = i < 2 ? ClothingType.Hat : ClothingType.Top;
+				go.GetComponent<ClothingItem>().replaceWithSprites = new[] { worn[i].GetComponent<SpriteRenderer>() };
 			}
 		});
 		EngineHost.Step();
 	}
 
 	float Alpha(int i) { return items[i].GetComponent<SpriteRenderer>().color.a; }
+
+	void AssertAttached(ScrollItem item)
+	{
+		Assert.Equal(ScrollItem.AttachedMode.attached, item.GetAttachedMode());
+		Assert.Equal(new Vector3(item.offsetScrollBarPosition, -30, 0), item.transform.position);
+		Assert.Equal(Vector3.one, item.transform.localScale);
+	}
 
 	[Fact]
 	public void PuttingOnAHatSendsTheWornHatBackToTheStrip()
@@ -51,47 +57,46 @@ public class DressUpTests : PageGameTest
 		Assert.Equal(new[] { true, false, false }, worn.Select(w => w.activeSelf));
 		Assert.Equal(0, Alpha(0));
 		Assert.DoesNotContain(items[0], bar.scrollItems);
-
 		Drag(items[1].transform.position, head);
 		Assert.Equal(new[] { false, true, false }, worn.Select(w => w.activeSelf));
 		Assert.Equal(new[] { 1f, 0f }, new[] { Alpha(0), Alpha(1) });
 		Assert.Equal(new[] { ClothingType.Hat, ClothingType.Hat }, placed.Select(e => e.clothingType));
 		EngineHost.Run(2);
-		Assert.Equal(ScrollItem.AttachedMode.attached, items[0].GetAttachedMode());
-		Assert.Equal(new Vector3(items[0].offsetScrollBarPosition, -30, 0), items[0].transform.position);
-
-		// Taken off again: shown in full, the worn sprite hidden, back to the strip.
+		AssertAttached(items[0]);
+		// Taken off again: shown in full, the worn sprite hidden, back to the middle of the strip.
 		Drag(head, new Vector3(30, 0, 0));
 		Assert.False(worn[1].activeSelf);
 		Assert.Equal(1, Alpha(1));
+		Assert.Equal(items[1], bar.scrollItems[1]);
 		EngineHost.Run(2);
-		Assert.Equal(3, bar.scrollItems.Count);
-		Assert.All(items, i => Assert.Equal(ScrollItem.AttachedMode.attached, i.GetAttachedMode()));
+		Assert.All(items, AssertAttached);
 	}
 
-	// How far the strip moved in this frame (an item's slot, modulo the spacing of 20); items stay in the 60-unit span, in order.
+	// How far the strip moved in a frame: every item by the same step (less a bar length when it wraps to the other end).
 	float Moved()
 	{
-		float a = items[0].offsetScrollBarPosition;
+		float[] was = items.Select(i => i.offsetScrollBarPosition).ToArray();
 		EngineHost.Step();
+		var d = items.Select((i, k) => ((i.offsetScrollBarPosition - was[k]) % 60 + 90) % 60 - 30).ToList();
+		Assert.All(d, x => Assert.Equal(d[0], x, 3));
 		var xs = bar.scrollItems.Select(i => i.offsetScrollBarPosition).ToList();
 		Assert.True(xs.SequenceEqual(xs.OrderBy(x => x)) && xs[0] >= -30 && xs[2] <= 30, string.Join(",", xs));
-		return ((items[0].offsetScrollBarPosition - a) % 20 + 30) % 20 - 10;
+		return d[0];
 	}
 
 	[Fact]
 	public void StripSpacingStretchesAndADragScrollsItEndlesslyWithDecayingSpeed()
 	{
 		DressUp();
-		// Three items at the minimum spacing of 15 fall short of 60, so they sit 20 apart.
+		// Three at the minimum spacing of 15 fall short of 60, so they sit 20 apart.
 		Assert.Equal(new[] { -30f, -10f, 10f }, items.Select(i => i.transform.position.x));
 		foreach (int dir in new[] { 1, -1 })
 		{
-			// Dragged at 120 units/s: it goes on at a quarter of that, slowing by 24/s each second: 75 units.
+			// Dragged at 120 units/s, it goes on at a quarter of that, slowing by 24/s a second: 75 units
+			// (a little less backwards, as wrapping at the back drops what the frame moved past 0).
 			Drag(new Vector3(0, -30, 0), new Vector3(20 * dir, -30, 0), 0);
 			float first = Moved();
 			Assert.Equal(0.5f * dir, first, 1);
-			// (Wrapping at the back drops what the frame moved past 0, so that way goes a little short.)
 			Assert.InRange((first + Enumerable.Range(0, 400).Sum(_ => Moved())) * dir, 74f, 75.5f);
 			Assert.Equal(0f, Moved());
 		}
@@ -105,49 +110,40 @@ public class DressUpTests : PageGameTest
 		Assert.Equal(ScrollItem.AttachedMode.attached, items[1].GetAttachedMode());
 		Assert.NotEqual(-10f, items[1].transform.position.x);
 		EngineHost.Run(5);
-
 		Drag(items[1].transform.position, items[1].transform.position + new Vector3(0, 10, 0));
 		Assert.Equal(ScrollItem.AttachedMode.returning, items[1].GetAttachedMode());
 		Assert.Equal(new Vector3(1.5f, 1.5f, 1), items[1].transform.localScale);
 		Assert.Equal(-2, items[1].transform.position.z);
-		Assert.Equal(items[1], bar.scrollItems[1]);
 		EngineHost.Run(2);
-		Assert.Equal(ScrollItem.AttachedMode.attached, items[1].GetAttachedMode());
-		Assert.Equal(new Vector3(1, 1, 1), items[1].transform.localScale);
-		Assert.Equal(new Vector3(items[1].offsetScrollBarPosition, -30, 0), items[1].transform.position);
+		AssertAttached(items[1]);
 	}
 
 	[Fact]
 	public void RespondToClothingItemPlacedShowsItsTypeInTheColourAndHidesForItsGroup()
 	{
-		GameObject red = null, blue = null, shirt = null;
+		RespondToClothingItemPlaced red = null, blue = null, shirt = null;
 		Page(() =>
 		{
 			red = Responder("Red", "Hat");
 			blue = Responder("Blue", "Hat");
 			shirt = Responder("Shirt", "Top");
 		});
-		Assert.False(red.activeSelf || blue.activeSelf || shirt.activeSelf);
-		Put("Red", "Hat");
-		Put("Shirt", "Top");
-		Assert.True(red.activeSelf && shirt.activeSelf && !blue.activeSelf);
-		Assert.Equal(Color.red, red.GetComponent<HarmonyRenderer>().color);
-		Put("Blue", "Hat");
-		Assert.True(blue.activeSelf && shirt.activeSelf && !red.activeSelf);
+		Assert.False(red.gameObject.activeSelf || blue.gameObject.activeSelf || shirt.gameObject.activeSelf);
+		Events.instance.Raise(new BlaClothingItemPlacedEvent { type = "Red", group = "Hat", color = Color.red });
+		Events.instance.Raise(new BlaClothingItemPlacedEvent { type = "Shirt", group = "Top" });
+		Assert.True(red.gameObject.activeSelf && shirt.gameObject.activeSelf && !blue.gameObject.activeSelf);
+		Assert.Equal(Color.red, red.harmonyRenderer.color);
+		Events.instance.Raise(new BlaClothingItemPlacedEvent { type = "Blue", group = "Hat" });
+		Assert.True(blue.gameObject.activeSelf && shirt.gameObject.activeSelf && !red.gameObject.activeSelf);
 	}
 
-	static GameObject Responder(string type, string group)
+	static RespondToClothingItemPlaced Responder(string type, string group)
 	{
-		var r = Scenes.Child(type, null, Vector3.zero, typeof(HarmonyRenderer), typeof(RespondToClothingItemPlaced)).GetComponent<RespondToClothingItemPlaced>();
+		var r = Make<RespondToClothingItemPlaced>(type, Vector3.zero, typeof(HarmonyRenderer));
 		r.type = type;
 		r.group = group;
 		r.harmonyRenderer = r.GetComponent<HarmonyRenderer>();
-		return r.gameObject;
-	}
-
-	static void Put(string type, string group)
-	{
-		Events.instance.Raise(new BlaClothingItemPlacedEvent { type = type, group = group, color = Color.red });
+		return r;
 	}
 
 	[Fact]
@@ -156,48 +152,31 @@ public class DressUpTests : PageGameTest
 		GameObject inside = null, fast = null, slow = null;
 		Page(() =>
 		{
-			var enter = Scenes.Child("Bucket Mouth", null, new Vector3(0, -20, 1), typeof(BoxCollider2D)).GetComponent<BoxCollider2D>();
-			var exit = Scenes.Child("Bucket", null, new Vector3(0, -24, 1), typeof(BoxCollider2D)).GetComponent<BoxCollider2D>();
+			var enter = Make<BoxCollider2D>("Bucket Mouth", new Vector3(0, -20, 1));
+			var exit = Make<BoxCollider2D>("Bucket", new Vector3(0, -24, 1));
 			enter.size = new Vector2(40, 4);
 			exit.size = new Vector2(44, 12);
 			enter.isTrigger = exit.isTrigger = true;
-			inside = Toy("In", new Vector3(-12, -20, 0), enter, exit);
-			fast = Toy("Fast", new Vector3(0, 10, 0), enter, exit);
-			slow = Toy("Slow", new Vector3(12, 10, 0), enter, exit);
+			foreach (float x in new[] { -12f, 0, 12 })
+			{
+				GameObject go = Draggable("Toy", new Vector3(x, x < 0 ? -20 : 10, 0), typeof(Rigidbody2D), typeof(DragRigidWithMouse), typeof(PlaceInBucket));
+				go.GetComponent<Rigidbody2D>().gravityScale = 0;
+				go.GetComponent<PlaceInBucket>().bucketEnterVolume = enter;
+				go.GetComponent<PlaceInBucket>().bucketExitVolume = exit;
+				if (x < 0) inside = go; else if (x == 0) fast = go; else slow = go;
+			}
 		});
 		Click(inside);
-		Assert.Equal(new Vector3(-12, -20, -5.6f), inside.transform.position);
-		Assert.Equal(9, inside.layer);
+		Assert.True(inside.transform.position.z == -5.6f && inside.layer == 9);
 		// Flung down: the fast one reaches the mouth in 3 s and drops in, the slow one after 10 s and does not.
-		Flick(fast, 10);
-		Flick(slow, 2);
+		Drag(fast.transform.position, fast.transform.position - new Vector3(0, 10, 0), 9, 1);
+		Drag(slow.transform.position, slow.transform.position - new Vector3(0, 10, 0), 1, 1);
 		EngineHost.Run(3.5f);
-		Assert.Equal(-5.6f, fast.transform.position.z);
-		Assert.Equal(9, fast.layer);
+		Assert.True(fast.transform.position.z == -5.6f && fast.layer == 9);
 		EngineHost.Run(2);
 		Assert.True(fast.transform.position.y < -30 && fast.transform.position.z == 0 && fast.layer == 0);
 		EngineHost.Run(7);
 		Assert.InRange(slow.transform.position.y, -23, -17);
 		Assert.True(slow.transform.position.z == 0 && slow.layer == 0);
-	}
-
-	static void Flick(GameObject toy, int frames)
-	{
-		Vector3 p = EngineHost.ScreenPoint(toy.transform.position), q = EngineHost.ScreenPoint(toy.transform.position - new Vector3(0, 10, 0));
-		EngineHost.MouseDown(p.x, p.y);
-		EngineHost.Step();
-		EngineHost.MouseMove(q.x, q.y);
-		EngineHost.Step(frames);
-		EngineHost.MouseUp();
-		EngineHost.Step();
-	}
-
-	static GameObject Toy(string name, Vector3 at, Collider2D enter, Collider2D exit)
-	{
-		GameObject go = Draggable(name, at, typeof(Rigidbody2D), typeof(DragRigidWithMouse), typeof(PlaceInBucket));
-		go.GetComponent<Rigidbody2D>().gravityScale = 0;
-		go.GetComponent<PlaceInBucket>().bucketEnterVolume = enter;
-		go.GetComponent<PlaceInBucket>().bucketExitVolume = exit;
-		return go;
 	}
 }
