@@ -25,7 +25,7 @@ public class DisableAndEnableSpotOnSnap : MonoBehaviour {
 
 		snapToSpot.spot.gameObject.SetActive(true);
 		
-		Jiggle jiggle = snapToSpot.GetComponent<Jiggle>();
+		Jiggle jiggle = snapToSpot.spot.GetComponent<Jiggle>();
 		
 		if(jiggle != null){
 			jiggle.StartJiggle();
