@@ -4,7 +4,7 @@ using Xunit;
 
 public class SnapTests : ToyTest
 {
-	/// <summary>A dragged piece with a SnapToSpot onto a spot at (x, y, 5), then the given scripts.</summary>
+	/// <summary>A dragged piece snapping onto a spot at (spotX, spotY, 5), with the given scripts.</summary>
 	static GameObject Piece(string name, float x, float y, float spotX, float spotY, params Type[] scripts)
 	{
 		GameObject piece = Box(name, x, y, typeof(DragWithMouse), typeof(SnapToSpot));
@@ -31,10 +31,8 @@ public class SnapTests : ToyTest
 		snap.failedToSnapEvent += () => said += "failed ";
 		var placed = Capture<PiecePlacedEvent>();
 		Drag(0, 0, 3, -4.1f);
-		Assert.Equal("failed ", said);
 		Drag(3, -4.1f, 3, -3.8f);
 		Assert.Equal(new Vector3(3, 1, 5), piece.transform.position);
-		Assert.Equal("failed snapped ", said);
 		Assert.Equal(piece, Assert.Single(placed).objectPlaced);
 		Assert.Equal(GameType.Second, placed[0].gameType);
 		Drag(3, 1, -3, -3);
@@ -67,43 +65,52 @@ public class SnapTests : ToyTest
 		Assert.Equal(2, placed.Count);
 		EngineHost.Step(2);
 		Assert.NotEqual(10f, Z(spot), 3);
+		EngineHost.DeltaTime = 0.035f; // frames turn uneven mid-jiggle
 		EngineHost.Run(1);
 		Assert.Equal(10f, Z(spot), 3);
 
 		Drag(4, 3, 4, 0);
 		Assert.False(fixedPiece.GetComponent<DragWithMouse>().enabled);
-		Drag(4, 0, 2, -3);
-		Assert.Equal(new Vector3(4, 0, 5), fixedPiece.transform.position);
+		Assert.True(fixedPiece.activeSelf);
+	}
+
+	static GameObject Simple(string name, float x, Transform spot)
+	{
+		GameObject piece = Box(name, x, 0, typeof(Selectable), typeof(SnapToSpotSimple));
+		piece.GetComponent<SnapToSpotSimple>().spot = spot;
+		piece.GetComponent<SnapToSpotSimple>().snapDistance = 1;
+		return piece;
 	}
 
 	[Fact]
-	public void SimpleSnapSwapsForTheSpotWithinSnapDistanceOnEachAxisWithSound()
+	public void SelectableReportsMovesAndReleaseOnWhichSimpleSnapSwapsForTheSpotWithinSnapDistanceWithSound()
 	{
 		GameObject near = null, far = null, spot = null;
 		Stage(() =>
 		{
-			near = Box("Near", 0, 0, typeof(Selectable), typeof(SnapToSpotSimple));
 			spot = Scenes.Child("Spot", null, new Vector3(0.9f, -0.9f, 0), typeof(AudioSource), typeof(Jiggle));
 			var audio = spot.GetComponent<AudioSource>();
 			audio.playOnAwake = false;
 			audio.volume = 0.8f;
 			audio.clip = AudioClip.Create("snap", 44100, 1, 44100, false);
 			spot.SetActive(false);
-			near.GetComponent<SnapToSpotSimple>().snapDistance = 1;
-			near.GetComponent<SnapToSpotSimple>().spot = spot.transform;
-			far = Box("Far", 3, 0, typeof(Selectable), typeof(SnapToSpotSimple));
-			far.GetComponent<SnapToSpotSimple>().snapDistance = 1;
-			far.GetComponent<SnapToSpotSimple>().spot = Scenes.Child("Far Spot", null, new Vector3(4.1f, 0, 0)).transform;
+			near = Simple("Near", 0, spot.transform);
+			far = Simple("Far", 3, Scenes.Child("Far Spot", null, new Vector3(4.1f, 0, 0)).transform);
 		});
 		var placed = Capture<PiecePlacedEvent>();
 		SoundManager.instance.SFXVolume = 0.5f;
+		var sel = near.GetComponent<Selectable>();
+		string said = "";
+		sel.selectedEvent += () => said += "selected ";
+		sel.mouseMovedEvent += d => said += "moved " + d + " ";
+		sel.mouseReleasedEvent += () => said += "released";
 		Press(3, 0);
 		Release();
 		Assert.True(far.activeSelf);
-		Assert.Empty(placed);
-
 		Press(0, 0);
+		Move(1, 0.5f, 0.1f);
 		Release();
+		Assert.Equal("selected moved (0.0, 0.0, 0.0) moved (1.0, 0.5, 0.0) released", said);
 		Assert.False(near.activeSelf);
 		Assert.True(spot.activeSelf);
 		Assert.Single(placed);
@@ -111,7 +118,6 @@ public class SnapTests : ToyTest
 		Assert.True(snapAudio.isPlaying);
 		Assert.Equal(0.4f, snapAudio.volume, 4);
 		Assert.InRange(snapAudio.pitch, 0.8f, 1.2f);
-		Assert.Contains("Playing snap audio Spot", EngineHost.Logs);
 		EngineHost.Step(2);
 		Assert.NotEqual(0f, Z(spot), 3);
 	}

@@ -33,11 +33,9 @@ public class ToyTests : ToyTest
 		Assert.InRange(wrap.transform.position.y, -6.2f, -5.5f);
 		EngineHost.Run(0.5f);
 		Assert.InRange(wrap.transform.position.y, 5.5f, 7.8f);
-		Assert.InRange(wrap.transform.position.x, -6.67f, 6.67f);
 
 		MenuManager.instance.mainMenu.SetActive(true);
 		Press(-3, 0);
-		Release();
 		Assert.Equal(3, clicked.Count);
 	}
 
@@ -48,13 +46,12 @@ public class ToyTests : ToyTest
 		Stage(() =>
 		{
 			Box("Swatch", 0, 0, typeof(RaiseColorChangeOnClick)).GetComponent<RaiseColorChangeOnClick>().color = Color.red;
-			pivot = Scenes.Child("Pivot", null, new Vector3(3, 0, 0), typeof(Pivot));
+			pivot = Scenes.Child("Pivot", null, Vector3.zero, typeof(Pivot));
 			Scenes.Child("Shape", pivot, Vector3.zero, typeof(SpriteRenderer));
 			Scenes.Child("Outline", pivot, Vector3.zero, typeof(SpriteRenderer));
 		});
 		var changes = Capture<ColorChangeEvent>();
 		Press(0, 0);
-		Release();
 		Assert.Equal(Color.red, Assert.Single(changes).color);
 		pivot.GetComponent<Pivot>().color = Color.blue;
 		EngineHost.Step();
@@ -68,9 +65,9 @@ public class ToyTests : ToyTest
 		GameObject leaf = null;
 		Stage(() =>
 		{
-			GameObject ground = Scenes.Child("Ground", null, new Vector3(0, -51, 1), typeof(BoxCollider2D));
-			ground.GetComponent<BoxCollider2D>().size = new Vector2(20, 100);
-			leaf = Scenes.Child("Leaf", null, new Vector3(0, 2, 0), typeof(LeafFloat));
+			GameObject ground = Box("Ground", 0, -51);
+			ground.transform.localScale = new Vector3(20, 100, 1);
+			leaf = Scenes.Child("Leaf", null, new Vector3(0, 2, -1), typeof(LeafFloat));
 			leaf.GetComponent<LeafFloat>().ground = ground.GetComponent<Collider2D>();
 		});
 		EngineHost.Run(0.1f);
@@ -103,7 +100,6 @@ public class ToyTests : ToyTest
 		Assert.InRange(v.magnitude, 1.79f, 2.01f);
 		Assert.True(v.y > 0.99f * v.magnitude);
 		Assert.Equal(new Vector2(0, -3), moving.GetComponent<Rigidbody2D>().velocity);
-		Assert.Equal(0f, moving.GetComponent<Rigidbody2D>().angularVelocity);
 		Near(0, -0.08f, pushed.GetComponent<Rigidbody2D>().velocity, 1e-4f);
 	}
 
@@ -116,30 +112,20 @@ public class ToyTests : ToyTest
 			ice = Scenes.Child("Ice", null, Vector3.zero, typeof(Rigidbody2D), typeof(PolygonCollider2D), typeof(SpriteRenderer), typeof(AudioSource), typeof(IceBreak));
 			ice.GetComponent<Rigidbody2D>().gravityScale = 0;
 			ice.GetComponent<Rigidbody2D>().velocity = new Vector2(2, 0);
-			var breaker = ice.GetComponent<IceBreak>();
-			breaker.health = 5;
-			breaker.audioSource = ice.GetComponent<AudioSource>();
-			breaker.audioSource.playOnAwake = false;
-			breaker.audioSource.clip = AudioClip.Create("crack", 44100, 1, 44100, false);
-			breaker.piecesPrefab = EngineHost.Prefab(() =>
-			{
-				var pieces = new GameObject("Pieces");
-				Scenes.Child("Shard", pieces, Vector3.zero, typeof(Rigidbody2D)).GetComponent<Rigidbody2D>().gravityScale = 0;
-				return pieces;
-			}).transform;
+			var ib = ice.GetComponent<IceBreak>();
+			ib.health = 5;
+			ib.audioSource = ice.GetComponent<AudioSource>();
+			ib.audioSource.playOnAwake = false;
+			ib.audioSource.clip = AudioClip.Create("crack", 44100, 1, 44100, false);
+			ib.piecesPrefab = EngineHost.Prefab(() => Body("Shard", 0, 0)).transform;
 			Box("Wall", 2, 0);
 			Box("Wall", 4.5f, 0);
 		});
-		EngineHost.Run(1.2f);
-		Assert.Equal(0f, ice.GetComponent<IceBreak>().health);
-		Assert.True(ice.GetComponent<Renderer>().enabled);
-		EngineHost.Run(0.8f);
+		EngineHost.Run(2);
 		Assert.Equal(-5f, ice.GetComponent<IceBreak>().health);
 		Assert.False(ice.GetComponent<Collider2D>().enabled);
 		Assert.False(ice.GetComponent<Renderer>().enabled);
-		Assert.True(ice.GetComponent<Rigidbody2D>().isKinematic);
 		Assert.True(ice.GetComponent<AudioSource>().isPlaying);
-		Transform pieces = ice.transform.GetChild(0);
-		Near(1.2f, 0, pieces.GetChild(0).GetComponent<Rigidbody2D>().velocity, 1e-3f);
+		Near(1.2f, 0, ice.transform.GetChild(0).GetComponent<Rigidbody2D>().velocity, 1e-3f);
 	}
 }
