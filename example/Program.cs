@@ -66,16 +66,7 @@ public static class Program
 		if (go == null) return;
 		Vector3 from = EngineHost.ScreenPoint(go.transform.position);
 		Vector3 to = EngineHost.ScreenPoint(new Vector3(Number(parts[1]), Number(parts[2]), go.transform.position.z));
-		EngineHost.MouseDown(from.x, from.y);
-		EngineHost.Step();
-		for (int i = 1; i <= 10; i++)
-		{
-			Vector3 p = Vector3.Lerp(from, to, i / 10f);
-			EngineHost.MouseMove(p.x, p.y);
-			EngineHost.Step();
-		}
-		EngineHost.MouseUp();
-		EngineHost.Step();
+		EngineHost.Drag(from, to);
 	}
 
 	// Clicks the IMGUI button or text field drawn last frame with this label or text.

@@ -9,15 +9,7 @@ public class MenuTests : BookTest
 	static void Drag(float dx, bool release = true)
 	{
 		Vector3 from = EngineHost.ScreenPoint(new Vector3(0, -5, -5)), to = EngineHost.ScreenPoint(new Vector3(dx, -5, -5));
-		EngineHost.MouseDown(from.x, from.y);
-		EngineHost.Step();
-		for (int i = 1; i <= 10; i++)
-		{
-			Vector3 p = Vector3.Lerp(from, to, i / 10f);
-			EngineHost.MouseMove(p.x, p.y);
-			EngineHost.Step();
-		}
-		if (release) { EngineHost.MouseUp(); EngineHost.Step(); }
+		EngineHost.Drag(from, to, 10, release);
 	}
 
 	[Fact]

@@ -90,6 +90,20 @@ namespace UnityEngine
 		/// <summary>Presses and releases the left button at a screen point, a frame each.</summary>
 		public static void Click(float x, float y) { MouseDown(x, y); Step(); MouseUp(); Step(); }
 
+		/// <summary>Presses at one screen point, moves to another over the given frames, and releases unless told not to.</summary>
+		public static void Drag(Vector3 from, Vector3 to, int frames = 10, bool release = true)
+		{
+			MouseDown(from.x, from.y);
+			Step();
+			for (int i = 1; i <= frames; i++)
+			{
+				Vector3 p = Vector3.Lerp(from, to, i / (float)frames);
+				MouseMove(p.x, p.y);
+				Step();
+			}
+			if (release) { MouseUp(); Step(); }
+		}
+
 		/// <summary>Screen point (pixels, y up) of a world position through the main camera.</summary>
 		public static Vector3 ScreenPoint(Vector3 world) { return Camera.main.WorldToScreenPoint(world); }
 

@@ -146,7 +146,8 @@ namespace UnityEngine
 		// An RGB24 texture is written without an alpha channel.
 		public byte[] EncodeToPNG()
 		{
-			PngBuilder builder = PngBuilder.Create(width, height, m_Format != TextureFormat.RGB24);
+			// Always with alpha: BigGustave cannot read back the palette image it writes without one.
+			PngBuilder builder = PngBuilder.Create(width, height, true);
 			for (int y = 0; y < height; y++)
 				for (int x = 0; x < width; x++)
 				{
