@@ -47,7 +47,7 @@ namespace UnityEngine
 
 		public Component AddComponent(string className)
 		{
-			Type type = AppDomain.CurrentDomain.GetAssemblies().Select(a => a.GetType(className)).FirstOrDefault(t => t != null && typeof(Component).IsAssignableFrom(t));
+			Type type = TypeNamed(className, typeof(Component));
 			return type == null ? null : AddComponent(type);
 		}
 

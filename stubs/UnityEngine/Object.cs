@@ -20,6 +20,12 @@ namespace UnityEngine
 
 		public override string ToString() { return name + " (" + GetType().Name + ")"; }
 
+		// A class of the loaded assemblies by its full name, of the given base type.
+		internal static Type TypeNamed(string className, Type baseType)
+		{
+			return AppDomain.CurrentDomain.GetAssemblies().Select(a => a.GetType(className)).FirstOrDefault(t => t != null && baseType.IsAssignableFrom(t));
+		}
+
 		internal static bool Alive(Object o) { return !ReferenceEquals(o, null) && !o.destroyed; }
 
 		public static implicit operator bool(Object exists) { return Alive(exists); }

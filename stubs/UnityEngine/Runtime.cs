@@ -256,7 +256,7 @@ namespace UnityEngine
 		{
 			JsonElement root = JsonDocument.Parse(json).RootElement;
 			string className = root.GetProperty("m_Script").GetString();
-			Type type = AppDomain.CurrentDomain.GetAssemblies().Select(a => a.GetType(className)).First(t => t != null);
+			Type type = Object.TypeNamed(className, typeof(ScriptableObject));
 			ScriptableObject asset = ScriptableObject.CreateInstance(type);
 			asset.name = name;
 			foreach (JsonProperty p in root.EnumerateObject())

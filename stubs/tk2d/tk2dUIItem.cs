@@ -19,11 +19,10 @@ public class tk2dUIItem : MonoBehaviour {
 		pressed = true;
 	}
 
-	// OnMouseUp comes to the pressed object wherever the pointer is now, so only a release over
-	// this item is a click.
-	void OnMouseUp()
+	// The engine sends it only when the release is still over this item.
+	void OnMouseUpAsButton()
 	{
-		released = PointerIsOver();
+		released = true;
 	}
 
 	void Update()
@@ -38,15 +37,5 @@ public class tk2dUIItem : MonoBehaviour {
 			OnClick();
 		if (sendMessageTarget != null && !string.IsNullOrEmpty(SendMessageOnClickMethodName))
 			sendMessageTarget.SendMessage(SendMessageOnClickMethodName, this, SendMessageOptions.RequireReceiver);
-	}
-
-	bool PointerIsOver()
-	{
-		Camera cam = Camera.main;
-		RaycastHit hit;
-		if (Physics.Raycast(cam.ScreenPointToRay(Input.mousePosition), out hit) && hit.collider.gameObject == gameObject)
-			return true;
-		Collider2D under = Physics2D.OverlapPoint(cam.ScreenToWorldPoint(Input.mousePosition));
-		return under != null && under.gameObject == gameObject;
 	}
 }
