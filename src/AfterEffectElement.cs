@@ -95,11 +95,9 @@ public class AfterEffectElement : Element
 
     public override void Stop()
     {
-        // Pausing fires onStopEvent here and again at the end, so it runs twice.
         if (pauseOnStop)
         {
             afterAffectAnim.Stop();
-            InvokeOnStopEvent();
         }
         else if (playOnlySection)
         {

@@ -141,12 +141,12 @@ public class CSVStoryTextSwitch : MonoBehaviour {
         {
             if (firstCharTextObj)
             {
-                firstCharTextObj.textBox.SetText(text.Substring(firstCharOffset, firstCharOffset + 1));
+                firstCharTextObj.textBox.SetText(text.Substring(firstCharOffset, 1));
 
                 if (firstCharOffset != 0)
                 {
-                    mainTextObj.textBox.SetText(text.Substring(0, firstCharOffset) + text.Substring(firstCharOffset + 2));
-                    mainTextOutlineObj.textBox.SetText(text.Substring(0, firstCharOffset) + text.Substring(firstCharOffset + 2));
+                    mainTextObj.textBox.SetText(text.Substring(0, firstCharOffset) + text.Substring(firstCharOffset + 1));
+                    mainTextOutlineObj.textBox.SetText(text.Substring(0, firstCharOffset) + text.Substring(firstCharOffset + 1));
                 }
                 else
                 {
@@ -154,7 +154,7 @@ public class CSVStoryTextSwitch : MonoBehaviour {
                     mainTextOutlineObj.textBox.SetText(text.Substring(1));
                 }
 
-                float pixelSize = firstCharTextObj.textBox.styleCollection.styles[0].font[text.Substring(0, 1).ToCharArray()[0]].advance;
+                float pixelSize = firstCharTextObj.textBox.styleCollection.styles[0].font[text.Substring(firstCharOffset, 1).ToCharArray()[0]].advance;
 
                 // Reserves ten advances of indent from y 0 to -4, then none down to -40; e.g. an
                 // advance of 3 reserves 30.

@@ -6,13 +6,13 @@ public class DisableButtonOnFullVersion : MonoBehaviour {
 	
 	void OnEnable()
 	{
+		// Added before the check, so the OnDisable that SetActive(false) triggers removes the
+		// listener again.
+		Events.instance.AddListener<FullVersionPurchasedEvent>(OnFullVersionPurchased);
+
 		// A null handler is treated as not purchased, and the button stays visible.
 		if(InAppPurchaseHandler.instance && InAppPurchaseHandler.instance.HaveFullVersion)
 			gameObject.SetActive(false);
-		
-		// This still runs after the SetActive(false) above, and the OnDisable that deactivation
-		// triggers removes the listener again.
-		Events.instance.AddListener<FullVersionPurchasedEvent>(OnFullVersionPurchased);
 	}
 	
 	void OnDisable()

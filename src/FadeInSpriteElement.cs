@@ -28,15 +28,12 @@ public class FadeInSpriteElement : Element {
             {
                 if (!fadeOut)
                 {
-                    // Requires an exact 1.0; without clamping, alpha can overshoot and the fade-in
-                    // never stops.
-                    if (spriteRenderers[0].color.a == 1.0f)
+                    if (spriteRenderers[0].color.a >= 1.0f)
                         isPlaying = false;
                 }
                 if (fadeOut)
                 {
-                    // Same exact test at 0; an overshoot below zero keeps the fade running.
-                    if (spriteRenderers[0].color.a == 0)
+                    if (spriteRenderers[0].color.a <= 0)
                     {
                         isPlaying = false;
                         return;

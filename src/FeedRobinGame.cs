@@ -55,6 +55,7 @@ public class FeedRobinGame : MonoBehaviour
 	public GameObject AErRbin1;
 
 	CompositeDisposable disp = new CompositeDisposable();
+	CompositeDisposable heroClean = new CompositeDisposable();
 
 
 	bool gameIsOver;
@@ -108,24 +109,6 @@ public class FeedRobinGame : MonoBehaviour
 	void Start ()
 	{
 		GameStart ();
-		// The counter subjects are subscribed twice in Start, so reaching a limit calls GameOver
-		// or GameWin more than once.
-		obsCho.Subscribe (x => 
-			{	
-				if (x == choco.numToGen)
-				{
-					GameOver ();	
-				}
-			}
-		);
-		obsVeg.Subscribe (x => 
-			{
-				if (x == veggie.numToGen)
-				{
-					GameWin ();
-				}
-			}
-		);
 		// Seeds the backing fields from the display counters without firing the subjects, so no
 		// end check runs for these starting values.
 		_lifeScore = lifes.dispValue;
@@ -181,8 +164,8 @@ public class FeedRobinGame : MonoBehaviour
 
 	void GameWin ()
 	{
-		// Interval repeats every 4 seconds and is never disposed, so the hero animation is
-		// replayed for as long as this runs.
+		// Interval repeats every 4 seconds until this game is destroyed, so the hero animation is
+		// replayed for as long as the page lives.
 		var tim = Observable.Interval (TimeSpan.FromSeconds (4));
 		tim.Subscribe (_ => 
 			{
@@ -191,10 +174,15 @@ public class FeedRobinGame : MonoBehaviour
 			AERobin2.SetActive (true);
 			elem.Play ();
 			}
-		);
+		).AddTo (heroClean);
 		// A win still goes through GameOver to stop spawning and clear the falling items.
 		GameOver ();
 		print ("IQIN");
+	}
+
+	void OnDestroy ()
+	{
+		heroClean.Dispose ();
 	}
 
 	IEnumerator DoSpawnItem ()

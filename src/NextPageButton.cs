@@ -18,8 +18,8 @@ public class NextPageButton : MonoBehaviour {
 	
 	void OnEnable()
 	{
-		// Press sets a flag, and the page only turns on OnMouseUp over this collider, so dragging
-		// off the button cancels the turn.
+		// Press sets a flag, and the page only turns on a release over this collider
+		// (OnMouseUpAsButton), so dragging off the button cancels the turn.
 		button.OnDown += OnButtonClicked;
 	}
 	
@@ -33,7 +33,7 @@ public class NextPageButton : MonoBehaviour {
 		clicked = true;
 	}
 	
-	void OnMouseUp()
+	void OnMouseUpAsButton()
 	{
 		if(clicked)
 		{

@@ -30,7 +30,7 @@ public class PreviousPageButton : MonoBehaviour {
 	/// <summary>
 	/// Same press-and-release pattern as NextPageButton, but always going backward.
 	/// </summary>
-	void OnMouseUp()
+	void OnMouseUpAsButton()
 	{
 		if(clicked)
 		{

@@ -13,10 +13,7 @@ public class PromoPageLoader : MonoBehaviour
 	string my_sys;
 	List<PromoData> pData = new List<PromoData> ();
 	List<PromoData> avail = new List<PromoData> ();
-	/// <summary>
-	/// Static, so the x spacing keeps growing across loader instances and scene reloads.
-	/// </summary>
-	static int loadedCount;
+	int loadedCount;
 	public Transform menuPnt;
 	public Transform templ;
 	public PromoData currentData;

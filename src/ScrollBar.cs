@@ -165,6 +165,10 @@ public class ScrollBar : MonoBehaviour {
                 itemSpacing = barLength / scrollItems.Count;
             }
         }
+        else
+        {
+            itemSpacing = minItemSpacing;
+        }
     }
 
     public void StopScrolling()

@@ -309,7 +309,8 @@ public class ScrollingText : MonoBehaviour {
 
     void OnLanguageChanged(LanguageChangedEventF e)
     {
-        // Snaps to the miny chosen by the last RefreshLanguage; the limits are not re-read here.
+        // Re-reads the new language's limits, then snaps to its miny.
+        RefreshLanguage();
         cachedTransform.position = new Vector3(cachedTransform.position.x, miny, cachedTransform.position.z);
     }
 }

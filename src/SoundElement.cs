@@ -105,7 +105,7 @@ public class SoundElement : Element
 		
 		if(audioSource.isPlaying && duration > 0f && timeAfterDurationHasPassed > 0f)
 		{
-			if(audioSource.volume < 0.05)
+			if(Mathf.Lerp(baseVolume, 0f, timeAfterDurationHasPassed / fadeDuration) < 0.05)
 			{
 				Stop ();
 				audioSource.volume = baseVolume;
@@ -160,6 +160,7 @@ public class SoundElement : Element
 	public override void Stop ()
 	{
 		audioSource.Stop ();
+		isPlaying = false;
 	}
 
 	void OnEnable()

@@ -39,12 +39,14 @@ public class AnimationTests : PageScene
 		pause.pauseOnStop = true; pause.restartOnPlay = false;
 		var other = pause.gameObject.AddComponent<AfterEffectElement>();
 		other.playOnlySection = true; other.sectionStartFrame = 20; other.sectionEndFrame = 25;
+		int stops = 0;
+		pause.onStopEvent += () => stops++;
 		Open();
 		pause.Play();
 		EngineHost.Run(0.3f);
 		pause.Stop();
 		EngineHost.Run(0.3f);
-		Assert.Equal(9, Frame(pause));
+		Assert.True(Frame(pause) == 9 && stops == 1);
 		pause.Play();
 		EngineHost.Step(2);
 		Assert.Equal(10, Frame(pause));

@@ -100,6 +100,9 @@ public class DressUpTests : PageGameTest
 			Assert.InRange((first + Enumerable.Range(0, 400).Sum(_ => Moved())) * dir, 74f, 75.5f);
 			Assert.Equal(0f, Moved());
 		}
+		bar.minBarLength = 30;	// three at 15 are long enough now: back to the minimum spacing
+		EngineHost.Step();
+		Assert.Equal(15f, bar.scrollItems[1].offsetScrollBarPosition - bar.scrollItems[0].offsetScrollBarPosition, 3);
 	}
 
 	[Fact]

@@ -227,5 +227,7 @@ public class ElementTests : PageScene
 		Assert.Equal(0.75f, fadeOut.spriteRenderers[0].color.a, 2);
 		EngineHost.Run(0.3f);
 		Assert.True(!to.isPlaying && to.transform.localPosition == to.targetLocalPosition && to.transform.localScale == to.targetLocalScale);
+		EngineHost.Run(0.6f);
+		Assert.True(!fadeIn.isPlaying && !fadeOut.isPlaying);	// both fades end past full and clear
 	}
 }

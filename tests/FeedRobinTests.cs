@@ -134,7 +134,11 @@ public class FeedRobinTests : EngineTest
 		int plays = hero.plays;
 		Assert.True(plays > 0);
 		Run(4);
-		Assert.True(hero.plays > plays);
+		Assert.Equal(plays + 1, hero.plays);	// one hero timer: the win ran once
+		Assert.Single(EngineHost.Logs, l => l == "IQIN");
+		Object.Destroy(game.gameObject);
+		Run(4);
+		Assert.Equal(plays + 1, hero.plays);	// the page is gone, and its hero timer with it
 	}
 
 	[Fact]

@@ -101,7 +101,8 @@ public class LanguageTests : EngineTest
 			styled.russianTransformOverride = Scenes.Child("Russian Place", null, new Vector3(5, 6, 0)).transform;
 			boxed = new GameObject("Boxed").AddComponent<CSVStoryTextSwitch>();
 			boxed.stylizeFirstCharacter = false;
-			boxed.firstCharTextObj = Box("First", boxed.gameObject, new TextFont { defaultAdvance = 2 });
+			boxed.firstCharTextObj = Box("First", boxed.gameObject, new TextFont { defaultAdvance = 2, characters = "и", advances = new[] { 3f } });
+			boxed.russianFirstCharOffset = 1;
 			foreach (CSVStoryTextSwitch s in new[] { styled, boxed })
 			{
 				s.Key = "page1";
@@ -121,6 +122,9 @@ public class LanguageTests : EngineTest
 		Choose(Language.Russian);
 		Assert.Equal("Малиновка", simple.GetComponent<TextBox>().RenderedText);
 		Assert.Equal("<FirstCharacter>Ж</>ила-была малиновка, на дереве.", styled.mainTextObj.textBox.text);
+		Assert.Equal("и", boxed.firstCharTextObj.textBox.RenderedText);	// the one letter at the offset
+		Assert.Equal("Жла-была малиновка, на дереве.", boxed.mainTextObj.textBox.RenderedText);
+		Assert.Equal(new Vector2(30, 0), boxed.mainTextOutlineObj.textBox.leftContour[0]);	// that letter's advance
 		Assert.Equal(new Vector3(5, 6, 0), styled.transform.position);
 	}
 
@@ -219,6 +223,6 @@ public class LanguageTests : EngineTest
 		Choose(Language.English);
 		Assert.Same(englishClip, sound.audioSource.clip);
 		Assert.False(sound.audioSource.isPlaying);
-		Assert.Equal(1f, scroll.transform.position.y);	// back to the lower limit
+		Assert.Equal(0f, scroll.transform.position.y);	// the English lower limit
 	}
 }

@@ -36,6 +36,9 @@ public class PageTurnTests : BookTest
 		var curl = UnityEngine.Object.FindObjectOfType<RotatePage>();
 		var harmony = Find("Harmony Camera").GetComponent<HarmonyCamera>();
 		Quaternion flat = curl.transform.rotation;
+		Vector3 at = EngineHost.ScreenPoint(Find("Next Page").transform.position);
+		EngineHost.Drag(at, at + new Vector3(0, 200, 0));
+		Assert.Equal(0, Pages.pageIndex);         // let go off the button: no turn
 
 		Click("Next Page");
 		float t0 = Time.time;

@@ -57,6 +57,9 @@ public class PromoTests : EngineTest
 		Assert.Contains(first.sys_name, new[] { "king", "seal" });
 		Assert.Equal(first.title, Text("Title"));
 		Assert.Equal(first.desc, Text("Description"));
+		float start = items[0].transform.localPosition.x;
+		EngineHost.LoadScene("Promo");
+		Assert.Equal(start, Items(2)[0].transform.localPosition.x, 3);	// a reload starts the row again
 	}
 
 	[Fact]

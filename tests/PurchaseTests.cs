@@ -44,6 +44,9 @@ public class PurchaseTests : BookTest
 		Click("Menu");
 		EngineHost.Step();
 		Assert.False(Find("Store Tab") || Find("pIconFilter(Clone)"));
+		var selects = Capture<MenuSelectEvent>();
+		Events.instance.Raise(new FullVersionPurchasedEvent());
+		Assert.Empty(selects);                         // the hidden store tab no longer listens
 	}
 
 	[Fact]

@@ -89,6 +89,7 @@ public class SoundTests : EngineTest
 			music.mutex = sfx.mutex;
 			waits = Sound<SoundElement>("Waits", SoundType.SFX, 5);
 			waits.playOnlyAfterNarrationFinished = true;
+			waits.gameObject.AddComponent<PlayElementOnPiecePlaced>();
 			late = Sound<SoundElement>("Late", SoundType.SFX, 5);
 			late.playOnlyIfSecondsHavePassed = true;
 			effect = Sound<SoundEffectBase>("Effect", SoundType.SFX, 5);
@@ -113,6 +114,8 @@ public class SoundTests : EngineTest
 		Assert.Equal(0.6f, sfx.audioSource.volume, 0.001f);
 		Assert.Equal(0.6f, effect.audioSource.volume, 0.001f);
 		Assert.Equal(0.2f, music.audioSource.volume, 0.001f);
+		Events.instance.Raise(new PiecePlacedEvent());
+		Assert.True(waits.audioSource.isPlaying);	// stopped and played again, not left silent
 
 		music.Play();
 		sfx.Play();	// stops the mutex's owner
@@ -121,7 +124,8 @@ public class SoundTests : EngineTest
 		EngineHost.Run(1.5f);
 		Assert.Equal(0.3f, sfx.audioSource.volume, 0.02f);	// half way through the fade after its duration
 		EngineHost.Run(0.6f);
-		Assert.Equal(0f, sfx.audioSource.volume);
+		Assert.False(sfx.isPlaying);	// stopped near silence, its volume restored
+		Assert.Equal(0.6f, sfx.audioSource.volume, 0.001f);
 		sfx.Play();
 		Assert.Equal(2f, sfx.audioSource.pitch);	// the next note each play
 		sfx.Play();
