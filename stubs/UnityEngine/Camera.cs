@@ -10,7 +10,6 @@ namespace UnityEngine
 		public float farClipPlane = 1000f;
 		public RenderTexture targetTexture;
 
-		internal int renderCount;
 		float m_Aspect; // 0: follow the screen
 
 		// The first enabled camera on an active object tagged "MainCamera".
@@ -37,7 +36,7 @@ namespace UnityEngine
 		public float pixelWidth { get { return Screen.width; } }
 		public float pixelHeight { get { return Screen.height; } }
 
-		public void Render() { renderCount++; }
+		public void Render() { }
 
 		public Vector3 ScreenToWorldPoint(Vector3 position)
 		{

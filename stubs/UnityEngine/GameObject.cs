@@ -27,7 +27,6 @@ namespace UnityEngine
 		public GameObject gameObject { get { return this; } }
 		public bool activeSelf { get { return activeSelfField; } }
 		public bool activeInHierarchy { get { return activeSelfField && !destroyed && (transform.parent == null || transform.parent.gameObject.activeInHierarchy); } }
-		public bool active { get { return activeInHierarchy; } set { SetActive(value); } }
 
 		public void SetActive(bool value)
 		{
@@ -54,8 +53,7 @@ namespace UnityEngine
 		public Component AddComponent(Type componentType)
 		{
 			foreach (RequireComponent req in componentType.GetCustomAttributes(typeof(RequireComponent), true))
-				foreach (Type t in new[] { req.m_Type0, req.m_Type1, req.m_Type2 })
-					if (t != null && GetComponent(t) == null) AddComponent(t == typeof(Collider2D) ? typeof(BoxCollider2D) : t);
+				if (GetComponent(req.m_Type0) == null) AddComponent(req.m_Type0 == typeof(Collider2D) ? typeof(BoxCollider2D) : req.m_Type0);
 			var c = (Component)Activator.CreateInstance(componentType, true);
 			Attach(c);
 			EngineHost.Added(c);
@@ -66,11 +64,7 @@ namespace UnityEngine
 
 		public Component GetComponent(Type type) { return components.FirstOrDefault(c => c && type.IsInstanceOfType(c)); }
 
-		public Component GetComponent(string type) { return components.FirstOrDefault(c => c && c.GetType().Name == type); }
-
 		public T[] GetComponents<T>() where T : Component { return components.OfType<T>().Where(c => c).ToArray(); }
-
-		public T GetComponentInChildren<T>() where T : Component { return GetComponentsInChildren<T>().FirstOrDefault(); }
 
 		public T[] GetComponentsInChildren<T>(bool includeInactive = false) where T : Component
 		{
@@ -91,16 +85,6 @@ namespace UnityEngine
 			foreach (Transform child in go.transform.children.ToArray()) Collect(child.gameObject, type, includeInactive, found);
 		}
 
-		public T GetComponentInParent<T>() where T : Component
-		{
-			for (Transform t = transform; t != null; t = t.parent)
-			{
-				T c = t.gameObject.GetComponent<T>();
-				if (c) return c;
-			}
-			return null;
-		}
-
 		public void SendMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
 		{
 			bool received = false;
@@ -110,20 +94,9 @@ namespace UnityEngine
 				Debug.LogError("SendMessage " + methodName + " has no receiver!");
 		}
 
-		public void SendMessage(string methodName, SendMessageOptions options) { SendMessage(methodName, null, options); }
-
-		public void BroadcastMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
-		{
-			foreach (Transform t in GetComponentsInChildren<Transform>()) t.gameObject.SendMessage(methodName, value, SendMessageOptions.DontRequireReceiver);
-		}
-
-		public bool CompareTag(string tag) { return this.tag == tag; }
-
 		public static GameObject Find(string name) { return EngineHost.objects.FirstOrDefault(g => g && g.activeInHierarchy && g.name == name); }
 
 		public static GameObject FindGameObjectWithTag(string tag) { return FindGameObjectsWithTag(tag).FirstOrDefault(); }
-
-		public static GameObject FindWithTag(string tag) { return FindGameObjectWithTag(tag); }
 
 		public static GameObject[] FindGameObjectsWithTag(string tag) { return EngineHost.objects.Where(g => g && g.activeInHierarchy && g.tag == tag).ToArray(); }
 	}

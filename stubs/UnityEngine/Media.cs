@@ -3,12 +3,11 @@
 // an AudioSource is a clock on game time and an Animator's state time grows with game time.
 using System;
 using System.Collections.Generic;
-using System.Text;
 using BigGustave;
 
 namespace UnityEngine
 {
-	public enum TextureFormat { Alpha8 = 1, RGB24 = 3, RGBA32 = 4, ARGB32 = 5 }
+	public enum TextureFormat { RGB24 = 3, RGBA32 = 4 }
 
 	public enum WrapMode { Default = 0, Once = 1, Loop = 2, PingPong = 4, ClampForever = 8 }
 
@@ -20,8 +19,6 @@ namespace UnityEngine
 		public bool enabled = true;
 		public string sortingLayerName = "Default";
 		public int sortingOrder;
-		// Not Unity API: the unscaled world size that bounds reports (there is no mesh or sprite geometry).
-		public Vector3 size = new Vector3(1f, 1f, 0f);
 
 		public Material sharedMaterial
 		{
@@ -43,7 +40,8 @@ namespace UnityEngine
 			}
 		}
 
-		public Bounds bounds { get { return new Bounds(transform.position, Vector3.Scale(size, transform.lossyScale)); } }
+		// A unit square scaled by the transform (there is no mesh or sprite geometry).
+		public Bounds bounds { get { return new Bounds(transform.position, Vector3.Scale(new Vector3(1f, 1f, 0f), transform.lossyScale)); } }
 	}
 
 	public class SpriteRenderer : Renderer
@@ -85,13 +83,10 @@ namespace UnityEngine
 	public class Sprite : Object
 	{
 		public Texture2D texture { get; private set; }
-		public Rect rect { get; private set; }
-		// In pixels from the rect's lower left corner, as Unity reports it.
-		public Vector2 pivot { get; private set; }
 
 		public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot)
 		{
-			return new Sprite { texture = texture, rect = rect, pivot = new Vector2(pivot.x * rect.width, pivot.y * rect.height) };
+			return new Sprite { texture = texture };
 		}
 	}
 
@@ -103,7 +98,6 @@ namespace UnityEngine
 
 	public class Texture2D : Texture
 	{
-		TextureFormat m_Format;
 		// RGBA bytes, row 0 at the bottom as in Unity's pixel coordinates.
 		byte[] m_Pixels;
 
@@ -113,17 +107,10 @@ namespace UnityEngine
 		{
 			this.width = width;
 			this.height = height;
-			m_Format = format;
 			m_Pixels = new byte[width * height * 4];
 		}
 
-		public Color GetPixel(int x, int y)
-		{
-			int i = (y * width + x) * 4;
-			return new Color(m_Pixels[i] / 255f, m_Pixels[i + 1] / 255f, m_Pixels[i + 2] / 255f, m_Pixels[i + 3] / 255f);
-		}
-
-		// PNG only. Like Unity, the texture takes the image's size and a PNG makes it ARGB32.
+		// PNG only. Like Unity, the texture takes the image's size.
 		public bool LoadImage(byte[] data)
 		{
 			Png png;
@@ -131,7 +118,6 @@ namespace UnityEngine
 			catch (Exception) { return false; }
 			width = png.Width;
 			height = png.Height;
-			m_Format = TextureFormat.ARGB32;
 			m_Pixels = new byte[width * height * 4];
 			for (int y = 0; y < height; y++)
 				for (int x = 0; x < width; x++)
@@ -143,7 +129,6 @@ namespace UnityEngine
 			return true;
 		}
 
-		// An RGB24 texture is written without an alpha channel.
 		public byte[] EncodeToPNG()
 		{
 			// Always with alpha: BigGustave cannot read back the palette image it writes without one.
@@ -174,7 +159,6 @@ namespace UnityEngine
 		public TextAsset(string text) { this.text = text; }
 
 		public string text { get; private set; }
-		public byte[] bytes { get { return Encoding.UTF8.GetBytes(text); } }
 	}
 
 	public class AudioClip : Object
@@ -198,37 +182,32 @@ namespace UnityEngine
 
 		// Play state, not copied by Instantiate.
 		[NonSerialized] bool m_Playing;
-		[NonSerialized] bool m_Paused;
 		[NonSerialized] float m_Time;	// position at game time m_Since
 		[NonSerialized] float m_Since;
 
 		public float pitch { get { return m_Pitch; } set { Advance(); m_Pitch = value; } }
-		public bool isPlaying { get { Advance(); return m_Playing && !m_Paused; } }
+		public bool isPlaying { get { Advance(); return m_Playing; } }
 		public float time { get { Advance(); return m_Time; } set { Advance(); m_Time = value; } }
 
-		// Goes on from where it was paused or where time was set; restarts if already playing.
+		// Goes on from where time was set; restarts if already playing.
 		public void Play()
 		{
 			Advance();
-			if (m_Playing && !m_Paused)
+			if (m_Playing)
 				m_Time = 0f;
 			m_Playing = true;
-			m_Paused = false;
 			m_Since = Time.time;
 		}
-
-		public void Pause() { Advance(); m_Paused = m_Playing; }
 
 		public void Stop()
 		{
 			m_Playing = false;
-			m_Paused = false;
 			m_Time = 0f;
 		}
 
 		void Advance()
 		{
-			if (!m_Playing || m_Paused)
+			if (!m_Playing)
 				return;
 			m_Time += (Time.time - m_Since) * m_Pitch;
 			m_Since = Time.time;

@@ -14,15 +14,7 @@ namespace UnityEngine
 		public WaitForSeconds(float seconds) { this.seconds = seconds; }
 	}
 
-	public sealed class WaitForEndOfFrame : YieldInstruction { }
-
-	public sealed class WaitForFixedUpdate : YieldInstruction { }
-
-	public class AsyncOperation : YieldInstruction
-	{
-		public bool isDone { get { return true; } }
-		public float progress { get { return 1f; } }
-	}
+	public class AsyncOperation : YieldInstruction { }
 
 	public sealed class Coroutine : YieldInstruction
 	{
@@ -101,20 +93,6 @@ namespace UnityEngine
 		}
 
 		public void StopCoroutine(string methodName) { EngineHost.coroutines.RemoveAll(c => c.owner == this && c.methodName == methodName && (c.done = true)); }
-
-		public void StopCoroutine(IEnumerator routine) { EngineHost.coroutines.RemoveAll(c => c.owner == this && c.stack.Contains(routine) && (c.done = true)); }
-
-		public void StopCoroutine(Coroutine routine) { EngineHost.coroutines.RemoveAll(c => c == routine && (c.done = true)); }
-
-		public void StopAllCoroutines() { EngineHost.coroutines.RemoveAll(c => c.owner == this && (c.done = true)); }
-
-		public void Invoke(string methodName, float time) { StartCoroutine(InvokeLater(methodName, time)); }
-
-		IEnumerator InvokeLater(string methodName, float time)
-		{
-			yield return new WaitForSeconds(time);
-			Messages.Call(this, methodName);
-		}
 	}
 
 	// Finds and calls the messages Unity calls by name: on the most derived class declaring them, any access.

@@ -25,7 +25,6 @@ namespace UnityEngine
 	{
 		public Collider collider { get; internal set; }
 		public Vector3 point { get; internal set; }
-		public float distance { get; internal set; }
 	}
 
 	public static class Physics
@@ -59,7 +58,6 @@ namespace UnityEngine
 					best = enter;
 					hitInfo.collider = c;
 					hitInfo.point = ray.GetPoint(enter);
-					hitInfo.distance = enter;
 				}
 			}
 			return hitInfo.collider != null;

@@ -9,7 +9,6 @@ namespace UnityEngine
 	{
 		public Vector2 velocity;
 		public float angularVelocity; // degrees per second
-		public float mass = 1f;
 		public float gravityScale = 1f;
 		public bool isKinematic;
 
@@ -23,8 +22,8 @@ namespace UnityEngine
 		{
 			if (!isKinematic)
 			{
-				velocity = velocity + (Physics2D.gravity * gravityScale + m_Force * (1f / mass)) * dt;
-				angularVelocity += m_Torque / mass * dt;
+				velocity = velocity + (Physics2D.gravity * gravityScale + m_Force) * dt;
+				angularVelocity += m_Torque * dt;
 				Vector3 p = transform.position;
 				transform.position = new Vector3(p.x + velocity.x * dt, p.y + velocity.y * dt, p.z);
 				if (angularVelocity != 0f)
@@ -123,10 +122,8 @@ namespace UnityEngine
 	{
 		// The other side of the contact, as in Unity.
 		public Collider2D collider { get; private set; }
-		public Rigidbody2D rigidbody { get; private set; }
-		public GameObject gameObject { get { return collider.gameObject; } }
 
-		internal Collision2D(Collider2D other) { collider = other; rigidbody = other != null ? other.attachedRigidbody : null; }
+		internal Collision2D(Collider2D other) { collider = other; }
 	}
 
 	public static class Physics2D

@@ -28,8 +28,6 @@ namespace UnityEngine
 			}
 		}
 
-		public void SetParent(Transform p) { parent = p; }
-
 		static float Div(float a, float b) { return b == 0 ? a : a / b; }
 
 		internal void SetParentRaw(Transform value)
@@ -51,9 +49,6 @@ namespace UnityEngine
 			set { localRotation = parentField == null ? value : Quaternion.Inverse(parentField.rotation) * value; }
 		}
 
-		public Vector3 eulerAngles { get { return rotation.eulerAngles; } set { rotation = Quaternion.Euler(value); } }
-		public Vector3 localEulerAngles { get { return localRotation.eulerAngles; } set { localRotation = Quaternion.Euler(value); } }
-
 		public Vector3 lossyScale
 		{
 			get { return parentField == null ? localScale : Vector3.Scale(parentField.lossyScale, localScale); }
@@ -66,10 +61,6 @@ namespace UnityEngine
 			Vector3 local = Quaternion.Inverse(rotation) * (p - position), s = lossyScale;
 			return new Vector3(Div(local.x, s.x), Div(local.y, s.y), Div(local.z, s.z));
 		}
-
-		public Vector3 up { get { return rotation * new Vector3(0, 1, 0); } }
-		public Vector3 right { get { return rotation * new Vector3(1, 0, 0); } }
-		public Vector3 forward { get { return rotation * new Vector3(0, 0, 1); } }
 
 		public Transform root { get { return parentField == null ? this : parentField.root; } }
 		public int childCount { get { return children.Count; } }
@@ -88,15 +79,9 @@ namespace UnityEngine
 
 		public Transform FindChild(string name) { return Find(name); }
 
-		public bool IsChildOf(Transform p) { for (Transform t = this; t != null; t = t.parentField) if (t == p) return true; return false; }
-
 		public void Translate(Vector3 translation) { position += rotation * translation; }
 
-		public void Translate(float x, float y, float z) { Translate(new Vector3(x, y, z)); }
-
 		public void Rotate(Vector3 eulerAngles) { localRotation = localRotation * Quaternion.Euler(eulerAngles); }
-
-		public void Rotate(float x, float y, float z) { Rotate(new Vector3(x, y, z)); }
 
 		public IEnumerator GetEnumerator() { return children.ToList().GetEnumerator(); }
 	}

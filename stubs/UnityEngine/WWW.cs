@@ -40,7 +40,6 @@ namespace UnityEngine
 			m_Done = true;
 		}
 
-		public string url { get { return m_Url; } }
 		public bool isDone { get { return m_Done; } }
 		public string error { get { return m_Done ? m_Error : null; } }
 		public byte[] bytes { get { return m_Done && m_Bytes != null ? m_Bytes : new byte[0]; } }
