@@ -78,8 +78,6 @@ namespace UnityEngine
 
 		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) { return Clone(original, position, rotation); }
 
-		public static T Instantiate<T>(T original) where T : Object { return (T)Clone(original, null, null); }
-
 		// Copies like Unity: serialised fields, with references into the copied hierarchy pointing at the copies.
 		static Object Clone(Object original, Vector3? position, Quaternion? rotation)
 		{
