@@ -16,8 +16,6 @@ namespace UnityEngine
 
 		public virtual string name { get { return objectName; } set { objectName = value; } }
 
-		public int GetInstanceID() { return id; }
-
 		public override string ToString() { return name + " (" + GetType().Name + ")"; }
 
 		// A class of the loaded assemblies by its full name, of the given base type.
@@ -79,8 +77,6 @@ namespace UnityEngine
 		public static Object Instantiate(Object original) { return Clone(original, null, null); }
 
 		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) { return Clone(original, position, rotation); }
-
-		public static T Instantiate<T>(T original) where T : Object { return (T)Clone(original, null, null); }
 
 		// Copies like Unity: serialised fields, with references into the copied hierarchy pointing at the copies.
 		static Object Clone(Object original, Vector3? position, Quaternion? rotation)
