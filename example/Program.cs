@@ -61,11 +61,13 @@ public static class Program
 	// Presses on the object, moves the pointer to world point (X, Y) over ten frames, releases.
 	static void Drag(string rest)
 	{
+		// The last two words are X and Y; the rest is the name, which may hold spaces.
 		string[] parts = rest.Split(' ');
-		GameObject go = parts.Length == 3 ? Find(parts[0]) : null;
+		if (parts.Length < 3) { Console.WriteLine(Help); return; }
+		GameObject go = Find(string.Join(" ", parts, 0, parts.Length - 2));
 		if (go == null) return;
 		Vector3 from = EngineHost.ScreenPoint(go.transform.position);
-		Vector3 to = EngineHost.ScreenPoint(new Vector3(Number(parts[1]), Number(parts[2]), go.transform.position.z));
+		Vector3 to = EngineHost.ScreenPoint(new Vector3(Number(parts[parts.Length - 2]), Number(parts[parts.Length - 1]), go.transform.position.z));
 		EngineHost.Drag(from, to);
 	}
 
