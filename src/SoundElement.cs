@@ -105,7 +105,8 @@ public class SoundElement : Element
 		
 		if(audioSource.isPlaying && duration > 0f && timeAfterDurationHasPassed > 0f)
 		{
-			if(Mathf.Lerp(baseVolume, 0f, timeAfterDurationHasPassed / fadeDuration) < 0.05)
+			float fadedVolume = Mathf.Lerp(baseVolume, 0f, timeAfterDurationHasPassed / fadeDuration);
+			if(fadedVolume < 0.05)
 			{
 				Stop ();
 				audioSource.volume = baseVolume;
@@ -115,7 +116,7 @@ public class SoundElement : Element
 			{
 				// Fades to silence over fadeDuration, e.g. 0.5 s past a 1 s fade gives half
 				// volume; below 0.05 it stops and restores volume.
-				audioSource.volume = Mathf.Lerp(baseVolume, 0f, timeAfterDurationHasPassed / fadeDuration);
+				audioSource.volume = fadedVolume;
 			}
 		}
 	}
