@@ -7,6 +7,5 @@ public class MeshMorpher : MonoBehaviour {
 	public float m_OneLoopLength = 1f;
 	public bool morphBackwards;
 
-	// t is how far along the current direction: backwards, t = 0.9 is position 0.1.
 	public void SetMorphNormalized(float t) { }
 }
