@@ -231,8 +231,8 @@ public class WebDAVBrowse : MonoBehaviour
             int index = webDAVSettings.Url.IndexOf("//");
             int index2 = webDAVSettings.Url.IndexOf("/", index + 2);
 
-            _url = webDAVSettings.Url.Substring(0, index2);
-            _rootPath = webDAVSettings.Url.Substring(index2);
+            _url = index2 < 0 ? webDAVSettings.Url : webDAVSettings.Url.Substring(0, index2);
+            _rootPath = index2 < 0 ? "/" : webDAVSettings.Url.Substring(index2);
         }
     }
 
@@ -368,7 +368,7 @@ public class WebDAVBrowse : MonoBehaviour
         {
             return path;
         }
-        return path.Replace(extract, "");
+        return path.StartsWith(extract) ? path.Substring(extract.Length) : path;
     }
 
     private void formatPath(ref string dir)

@@ -123,7 +123,7 @@ public class WebDAVConnect : MonoBehaviour
 
         PlayerPrefs.SetString("URL_WEBDAV",textfieldInput[0]);
         PlayerPrefs.SetString("USERNAME_WEBDAV", textfieldInput[1]);
-        PlayerPrefs.SetString("PASSWORD_WEBDAV", textfieldInput[2]);
+        PlayerPrefs.DeleteKey("PASSWORD_WEBDAV");
         
         return true;
     }

@@ -43,11 +43,11 @@ public class WebDavTests : EngineTest
 
 	static string Pp(string path) { return Path.Combine(Application.persistentDataPath, path); }
 
-	static void Connect(string password = "reader")
+	static void Connect(string url)
 	{
-		PlayerPrefs.SetString("URL_WEBDAV", Url);
+		PlayerPrefs.SetString("URL_WEBDAV", url);
 		PlayerPrefs.SetString("USERNAME_WEBDAV", "reader");
-		PlayerPrefs.SetString("PASSWORD_WEBDAV", password);
+		PlayerPrefs.SetString("PASSWORD_WEBDAV", "reader");
 		EngineHost.LoadScene("WebDAVConnect");
 		EngineHost.Step();
 		Press("Connect");
@@ -67,7 +67,7 @@ public class WebDavTests : EngineTest
 		var settings = UnityEngine.Object.FindObjectOfType<WebDAVSettings>();
 		Assert.NotNull(settings.Manager);
 		Assert.Equal(Url, settings.Url);
-		Assert.Equal("reader", PlayerPrefs.GetString("PASSWORD_WEBDAV"));
+		Assert.False(PlayerPrefs.HasKey("PASSWORD_WEBDAV"));	// the password is not kept on the device
 		Assert.Equal(new[] { "ProjectA", "ProjectB", "Go Back", "Clear Cache" }, Texts("Button"));
 	}
 
@@ -86,10 +86,12 @@ public class WebDavTests : EngineTest
 		Assert.Equal("", PlayerPrefs.GetString("PASSWORD_WEBDAV"));
 	}
 
-	[Fact]
-	public void PressingAProjectDownloadsItAndFillsSceneSettings()
+	[Theory]
+	[InlineData(false)]
+	[InlineData(true)]	// a server address with no path after the host
+	public void PressingAProjectDownloadsItAndFillsSceneSettings(bool atRoot)
 	{
-		Connect();
+		Connect(atRoot ? new Uri(Url).GetLeftPart(UriPartial.Authority) : Url);
 		Directory.CreateDirectory(Pp("ProjectA"));
 		File.WriteAllText(Pp("ProjectA/stale.txt"), "old");
 		Press("ProjectA");
@@ -106,7 +108,7 @@ public class WebDavTests : EngineTest
 	[Fact]
 	public void GoBackThenSkipBrowsesTheCacheAndClearCacheEmptiesIt()
 	{
-		Connect();
+		Connect(Url);
 		var settings = UnityEngine.Object.FindObjectOfType<WebDAVSettings>();
 		Press("ProjectB");
 		Press("Go Back");
