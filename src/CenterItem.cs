@@ -21,7 +21,7 @@ public class CenterItem : MonoBehaviour {
 
 		rend.color = startColor;
 
-		newAnim.Subscribe (x=>{
+		animSubscription = newAnim.Subscribe (x=>{
 			// Only items set up through CurrentData react to the broadcast.
 			if(!isClone){
 				return;
@@ -44,11 +44,16 @@ public class CenterItem : MonoBehaviour {
 		});
 	}
 
+	void OnDestroy(){
+		animSubscription.Dispose ();
+	}
+
 	PromoData data;
 	/// <summary>
 	/// Static, so one subject is shared by every CenterItem and a single click reaches all of them.
 	/// </summary>
 	static Subject<Vector3> newAnim = new Subject<Vector3>();
+	IDisposable animSubscription = Disposable.Empty;
 
 	bool isClone = false;
 

@@ -59,7 +59,11 @@ public class PromoTests : EngineTest
 		Assert.Equal(first.desc, Text("Description"));
 		float start = items[0].transform.localPosition.x;
 		EngineHost.LoadScene("Promo");
-		Assert.Equal(start, Items(2)[0].transform.localPosition.x, 3);	// a reload starts the row again
+		items = Items(2);
+		Assert.Equal(start, items[0].transform.localPosition.x, 3);	// a reload starts the row again
+		Click(items[1].gameObject);
+		EngineHost.Run(0.6f);
+		Assert.Equal(new[] { Dull, Color.white }, items.Select(r => r.color));	// the destroyed row no longer answers
 	}
 
 	[Fact]

@@ -5,6 +5,11 @@ using System.Linq;
 
 namespace UnityEngine
 {
+	public class MissingReferenceException : Exception
+	{
+		public MissingReferenceException(string message) : base(message) { }
+	}
+
 	public sealed class GameObject : Object
 	{
 		internal readonly List<Component> components = new List<Component>();
@@ -52,6 +57,7 @@ namespace UnityEngine
 
 		public Component AddComponent(Type componentType)
 		{
+			if (destroyed) throw new MissingReferenceException("The object of type 'GameObject' has been destroyed but you are still trying to access it.");
 			foreach (RequireComponent req in componentType.GetCustomAttributes(typeof(RequireComponent), true))
 				if (GetComponent(req.m_Type0) == null) AddComponent(req.m_Type0 == typeof(Collider2D) ? typeof(BoxCollider2D) : req.m_Type0);
 			var c = (Component)Activator.CreateInstance(componentType, true);
