@@ -47,6 +47,7 @@ public class CrossConnect : ObservableMonoBehaviour
 	void MakePromoList(string x)
 	{
         List<System.Object> plist = MiniJSON.Json.Deserialize(x) as List<System.Object>;
+        if (plist == null) return;
         // Stored before parsing so PromoPageLoader can rebuild its own PromoData list from the
         // same text.
         PlayerPrefs.SetString(_rawJson, x);

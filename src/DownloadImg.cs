@@ -22,7 +22,7 @@ public class DownloadImg
             yield return null;
         }
         // On cancellation it emits nothing at all, neither a value nor a completion.
-        if (cancellationToken.IsCancellationRequested) yield break;
+        if (cancellationToken.IsCancellationRequested) { www.Dispose(); yield break; }
         if (www.error != null)
         {
             observer.OnError(new Exception(www.error));
@@ -38,6 +38,7 @@ public class DownloadImg
             observer.OnNext(tex);
             observer.OnCompleted();
         }
+        www.Dispose();
     }
 
 

@@ -3,15 +3,17 @@
 using System;
 using System.Net.Http;
 using System.Text;
+using System.Threading;
 using System.Threading.Tasks;
 
 namespace UnityEngine
 {
-	public class WWW
+	public class WWW : IDisposable
 	{
 		static readonly HttpClient s_Client = new HttpClient();
 
 		readonly string m_Url;
+		readonly CancellationTokenSource m_Cancel = new CancellationTokenSource();
 		byte[] m_Bytes;
 		string m_Error;
 		volatile bool m_Done; // written last, so the fields above are complete once it reads true
@@ -26,9 +28,9 @@ namespace UnityEngine
 		{
 			try
 			{
-				using (HttpResponseMessage response = await s_Client.GetAsync(m_Url))
+				using (HttpResponseMessage response = await s_Client.GetAsync(m_Url, m_Cancel.Token))
 				{
-					m_Bytes = await response.Content.ReadAsByteArrayAsync();
+					m_Bytes = await response.Content.ReadAsByteArrayAsync(m_Cancel.Token);
 					if (!response.IsSuccessStatusCode)
 						m_Error = (int)response.StatusCode + " " + response.ReasonPhrase;
 				}
@@ -46,5 +48,8 @@ namespace UnityEngine
 		public string text { get { return Encoding.UTF8.GetString(bytes); } }
 
 		public void LoadImageIntoTexture(Texture2D tex) { tex.LoadImage(bytes); }
+
+		// Cancels a request still running.
+		public void Dispose() { m_Cancel.Cancel(); }
 	}
 }
