@@ -368,7 +368,7 @@ public class WebDAVBrowse : MonoBehaviour
         {
             return path;
         }
-        return path.StartsWith(extract) ? path.Substring(extract.Length) : path;
+        return path.StartsWith(extract, StringComparison.Ordinal) ? path.Substring(extract.Length) : path;
     }
 
     private void formatPath(ref string dir)
