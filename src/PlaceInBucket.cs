@@ -89,10 +89,13 @@ public class PlaceInBucket : MonoBehaviour {
 		inBucket = false;
 	}
 	
+	void OnEnable(){
+		// The first subscription is made in Start; this one follows a disable.
+		if(selectable) selectable.mouseReleasedEvent += OnMouseReleased;
+	}
+	
 	void OnDisable(){
 		
-		// Subscribed in Start, not OnEnable, so after being disabled and enabled again the item no
-		// longer listens for release.
 		selectable.mouseReleasedEvent -= OnMouseReleased;
 	}
 }

@@ -109,7 +109,7 @@ public class RunningRobin : MonoBehaviour {
 	void Update () {
 	    
         // Pauses the jump animation when it reaches the frame before jumpHoldFrame. ApplyPhysics
-        // replays it on landing only if it sits at jumpHoldFrame.
+        // replays it on landing only if it sits at that frame.
         if (isJumping && jumpAnimation.isPlaying &&
             jumpAnimation.afterAffectAnim.currentFrame == jumpHoldFrame - 1) {
             jumpAnimation.Stop();
@@ -162,7 +162,7 @@ public class RunningRobin : MonoBehaviour {
             transform.Translate(new Vector3(0, yFloor - transform.position.y, 0));
             verticalVelocity = 0;
             // if we were on a jump animation startup, trigger the next animation.
-            if (isJumping && jumpAnimation.afterAffectAnim.currentFrame == jumpHoldFrame)
+            if (isJumping && jumpAnimation.afterAffectAnim.currentFrame == jumpHoldFrame - 1)
             {
                 jumpAnimation.Play();
             }

@@ -169,6 +169,7 @@ public class DressUpTests : PageGameTest
 				if (x < 0) inside = go; else if (x == 0) fast = go; else slow = go;
 			}
 		});
+		inside.SetActive(false); inside.SetActive(true);	// as on a page change
 		Click(inside);
 		Assert.True(inside.transform.position.z == -5.6f && inside.layer == 9);
 		// Flung down: the fast one reaches the mouth in 3 s and drops in, the slow one after 10 s and does not.

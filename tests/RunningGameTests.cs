@@ -140,7 +140,7 @@ public class RunningGameTests : EngineTest
 		Assert.InRange(peak, 0.3f, 0.5f);
 		Assert.Equal(-2f, Y);
 		Assert.True(run.isPlaying);
-		Assert.Equal(5, jump.afterAffectAnim.currentFrame);
+		Assert.Equal(2, Anim.played.Count(n => n == "Jump"));	// the held jump plays on at landing
 		Press();
 		EngineHost.Run(0.2f);
 		Assert.True(Y > -1);
