@@ -37,7 +37,7 @@ public class AddRandomForce : MonoBehaviour {
 			changeDirectionTimer = 2.7f;
 			// The force is added only when the object is slow, so nudges never stack on its
 			// motion. The torque keeps being applied every physics step until the next nudge.
-			if (rigid.velocity.magnitude < 2f && rigid.angularVelocity < 5f)
+			if (rigid.velocity.magnitude < 2f && Mathf.Abs(rigid.angularVelocity) < 5f)
 			{
 				rigid.AddForce(forceDirection * Random.Range(90f, 100f));
 				torqueamount = Random.Range(-10f, 10f);

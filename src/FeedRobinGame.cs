@@ -164,8 +164,8 @@ public class FeedRobinGame : MonoBehaviour
 
 	void GameWin ()
 	{
-		// Interval repeats every 4 seconds until this game is destroyed, so the hero animation is
-		// replayed for as long as the page lives.
+		// Interval repeats every 4 seconds until the game starts again or is destroyed, so the hero
+		// animation is replayed until then.
 		var tim = Observable.Interval (TimeSpan.FromSeconds (4));
 		tim.Subscribe (_ => 
 			{
@@ -183,6 +183,7 @@ public class FeedRobinGame : MonoBehaviour
 	void OnDestroy ()
 	{
 		heroClean.Dispose ();
+		disp.Dispose ();
 	}
 
 	IEnumerator DoSpawnItem ()
@@ -237,7 +238,7 @@ public class FeedRobinGame : MonoBehaviour
 		disp.Dispose ();
 		disp = new CompositeDisposable ();
 		moveRobin.stunned = true;
-		Observable.Interval (TimeSpan.FromSeconds (1.5)).Subscribe (_ => 
+		Observable.Timer (TimeSpan.FromSeconds (1.5)).Subscribe (_ => 
 			{
 				moveRobin.stunned = false;
 			}
@@ -315,6 +316,8 @@ public class FeedRobinGame : MonoBehaviour
 
 	void GameStart ()
 	{
+		heroClean.Dispose ();
+		heroClean = new CompositeDisposable ();
 		ResetGame ();
 		StartCoroutine ("DoSpawnItem");
 		StartCoroutine ("IncreaseDifficulty");

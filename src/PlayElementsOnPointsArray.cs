@@ -13,7 +13,7 @@ public class PlayElementsOnPointsArray : MonoBehaviour {
 
 	int counter;
 	private void OnPiecePlaced (PiecePlacedEvent eve) {
-		if(eve.gameType == gameType) {
+		if(eve.gameType == gameType && counter < elements.Length) {
 			if(buffer) {
 				// With buffering, elements queue and only the head plays until it stops playing.
 				bufferList.Add(elements[counter]);
@@ -23,7 +23,7 @@ public class PlayElementsOnPointsArray : MonoBehaviour {
 			} else {
 				elements[counter].Play ();
 			}
-			// Grows without bound; more placements than elements run past the end of the array.
+			// Placements past the last element play nothing.
 			counter++;
 			Debug.Log ("adding to buffer");
 		}

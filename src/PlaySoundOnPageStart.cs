@@ -101,6 +101,8 @@ public class PlaySoundOnPageStart : SoundEffectBase {
 		pauseTime = audioSource.time;
 		
 		audioSource.Stop();
+		// Paused, not ended: no NarrationEndedEvent follows.
+		isPlaying = false;
 	}
 	
 	void OnReturnedFromMenu(ReturnedFromMenuEvent e)

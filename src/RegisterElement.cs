@@ -47,9 +47,9 @@ public class RegisterElement : ObservableMonoBehaviour
 		}
 		_regs[name] = localElement;
 		RunSub ();
-		// Unregistering removes the name once; the closure clears itself so a later disable or
-		// destroy does nothing.
-		unReg = () => {_regs.Remove(name); unReg = null;};
+		// Unregistering removes the name once, and only while it still names this element; the
+		// closure clears itself so a later disable or destroy does nothing.
+		unReg = () => {Element e; if(_regs.TryGetValue(name, out e) && e == localElement) _regs.Remove(name); unReg = null;};
 	}
 
 	void UnRegister()

@@ -206,7 +206,7 @@ public class RunningRobin : MonoBehaviour {
         eatElement.ChainTo(standElement).AddTo(dispose);
         eatElement.OnStartedPlaying.Subscribe(_ => {
             
-        });
+        }).AddTo(dispose);
         ChainStand(dispose);
         fallElement.Play();
     }
@@ -224,7 +224,7 @@ public class RunningRobin : MonoBehaviour {
                 runAnimation.Play();
                 BG.Play();
                 frozenAnim = false;
-            });
+            }).AddTo(dispose);
         BG.Stop();
         frozenAnim = true;
         spawner.StopSpawner();

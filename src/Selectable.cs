@@ -117,6 +117,7 @@ public class Selectable : MonoBehaviour
         if (ClickOnManager.currentItem == gameObject)
         {
             ClickOnManager.currentItem = null;
+            selected = false;
 
             InvokeMouseReleased();
         }

@@ -28,6 +28,7 @@ public class SpawnBG : ObservableMonoBehaviour
 	public float flyingVel = 0.9f;
 	public float passingVel = 0.9f;
 	private CompositeDisposable disposal = new CompositeDisposable ();
+	CompositeDisposable boundsClean = new CompositeDisposable ();
 	Subject<Unit> onDispose = new Subject<Unit> ();
 	public Transform despawnBack; 
 	public Transform despawnFront; 
@@ -51,7 +52,7 @@ public class SpawnBG : ObservableMonoBehaviour
 		PoolManager.AddList (onRoadSlow, 1);
 		StartSpawner ();
 		// Despawn checks every 5 seconds; this timer is not tied to the spawner's disposal, so it
-		// keeps running after StopSpawner.
+		// keeps running after StopSpawner until this object is destroyed.
 		var tim = Observable.Interval (TimeSpan.FromSeconds (5));
 		tim.Subscribe (_ => 
 			{
@@ -66,7 +67,7 @@ public class SpawnBG : ObservableMonoBehaviour
 				};
 			CheckBounds (backBounds, pred);
 			}
-		);
+		).AddTo (boundsClean);
 		tim.Subscribe (_ => 
 			{
 			Func<Transform, bool> pred = (Transform t) =>
@@ -80,7 +81,7 @@ public class SpawnBG : ObservableMonoBehaviour
 				};
 			CheckBounds (frontBounds, pred);
 			}
-		);
+		).AddTo (boundsClean);
 		base.Start ();
 	}
 
@@ -171,6 +172,7 @@ public class SpawnBG : ObservableMonoBehaviour
 	public override void OnDestroy ()
 	{
 		StopSpawner ();
+		boundsClean.Dispose ();
 		base.OnDestroy ();
 	}
 

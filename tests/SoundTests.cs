@@ -56,15 +56,15 @@ public class SoundTests : EngineTest
 		EngineHost.Run(2);
 		Click(GameObject.Find("Menu"));
 		Assert.Equal(3f - paused, started.Last().timeLeft, 0.05f);
-		Assert.Single(ended);
-		Assert.Equal(started.Last().timeLeft, Until(() => ended.Count == 2), 0.05f);
+		Assert.Empty(ended);	// a pause in the menu is no end
+		Assert.Equal(started.Last().timeLeft, Until(() => ended.Count == 1), 0.05f);
 
 		Click(GameObject.Find("Menu"));
 		Click(GameObject.Find("Russian"));
 		Click(GameObject.Find("Menu"));
 		Assert.Equal(4f, started.Last().timeLeft);	// Language/Russian/Narration.wav, from its start
 		Assert.Same(Resources.Load<AudioClip>("Language/Russian/Narration"), Narration().clip);
-		Assert.Equal(4f, Until(() => ended.Count == 3), 0.05f);
+		Assert.Equal(4f, Until(() => ended.Count == 2), 0.05f);
 	}
 
 	[Fact]

@@ -54,6 +54,22 @@ namespace UniRx
 			});
 		}
 
+		// Ticks 0 once, dueTime of game time later, then completes.
+		public static IObservable<long> Timer(TimeSpan dueTime)
+		{
+			return Create<long>(observer => {
+				float due = Time.time + (float)dueTime.TotalSeconds;
+				IDisposable frame = null;
+				frame = MainThreadDispatcher.EveryFrame(() => {
+					if (Time.time < due) return;
+					frame.Dispose();
+					observer.OnNext(0);
+					observer.OnCompleted();
+				});
+				return frame;
+			});
+		}
+
 		// Ticks 0, 1, 2... once a frame.
 		public static IObservable<long> EveryUpdate()
 		{
