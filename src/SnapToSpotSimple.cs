@@ -69,6 +69,12 @@ public class SnapToSpotSimple : MonoBehaviour
         }
     }
 
+    void OnEnable()
+    {
+        // The first subscription is made in Start; this one follows a disable.
+        if (selectable) selectable.mouseReleasedEvent += OnMouseReleased;
+    }
+
     void OnDisable()
     {
         selectable.mouseReleasedEvent -= OnMouseReleased;

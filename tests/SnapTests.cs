@@ -107,6 +107,7 @@ public class SnapTests : ToyTest
 		Press(3, 0);
 		Release();
 		Assert.True(far.activeSelf);
+		near.SetActive(false); near.SetActive(true);	// as on a page change
 		Press(0, 0);
 		Move(1, 0.5f, 0.1f);
 		Release();
