@@ -26,7 +26,7 @@ public class LanguageSwitchObject : LanguageSwitch
 
     protected override void UpdateObjects()
     {
-        switch (MenuManager.instance.currentLanguage)
+        switch (language)
         {
             case Language.English:
                 russianObject.SetActive(false);

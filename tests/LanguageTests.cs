@@ -190,6 +190,20 @@ public class LanguageTests : EngineTest
 	}
 
 	[Fact]
+	public void LanguageSwitchObjectWithoutAMenuShowsTheSavedLanguage()
+	{
+		PlayerPrefs.SetInt("language", 1);
+		GameObject english = null, russian = null;
+		EngineHost.Scene(() =>
+		{
+			var s = Pair(new GameObject("Switch"), out english, out russian).AddComponent<LanguageSwitchObject>();
+			s.englishObject = english; s.russianObject = russian;
+		});
+		EngineHost.Step();
+		Assert.True(russian.activeSelf && !english.activeSelf);
+	}
+
+	[Fact]
 	public void SoundAndScrollLimitsFollowTheLanguage()
 	{
 		PlayerPrefs.SetInt("languageChanged", 1);
