@@ -27,8 +27,9 @@ public class PageTurner : MonoBehaviour {
 	void Update () {
 		canClickTimer -= Time.deltaTime;
 
-		// Any click while not resting destroys the page and shows the indicator for three seconds.
-		if(canClickTimer < 0 && Input.GetAxis ("Fire1") > 0 && !resting) {
+		// Any click while neither resting nor loading the next page destroys the page and shows the
+		// indicator for three seconds.
+		if(canClickTimer < 0 && Input.GetAxis ("Fire1") > 0 && !resting && !waitOneFrame) {
 
 			
 			Destroy(currentPage);

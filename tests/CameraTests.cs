@@ -59,4 +59,16 @@ public class CameraTests : EngineTest
 		Assert.Null(GameObject.Find("pSceneTestB(Clone)"));
 		Assert.NotNull(GameObject.Find("pSceneTestA(Clone)"));
 	}
+
+	[Fact]
+	public void PageTurnerHeldPastTheRestKeepsOnePage()
+	{
+		EngineHost.LoadScene("PageTurner");
+		EngineHost.Run(2.1f);
+		EngineHost.MouseDown(512, 384);
+		EngineHost.Run(3.2f);
+		EngineHost.MouseUp();
+		EngineHost.Run(3.5f);
+		Assert.Single(EngineHost.SceneObjects, g => g.name.StartsWith("pSceneTest"));
+	}
 }
