@@ -1,3 +1,4 @@
+using System;
 using UnityEngine;
 using UniRx;
 
@@ -6,6 +7,7 @@ public class MenuSwipeRedux : MonoBehaviour
 	private Transform trans;
 	private Vector3 prevMouse;
 	private Vector3 deltaMouse;
+	private IDisposable swipe = Disposable.Empty;
 	
 	void Awake()
 	{
@@ -15,8 +17,8 @@ public class MenuSwipeRedux : MonoBehaviour
 	void Start () 
 	{
 		// Nothing moves until the first press; after that the transform follows the mouse every
-		// frame, pressed or not.
-		Observable.EveryUpdate()
+		// frame, pressed or not, until this object is destroyed.
+		swipe = Observable.EveryUpdate()
 			.SkipWhile(_ => !Input.GetMouseButtonDown(0))
 			.Subscribe(_ =>
 					{
@@ -25,6 +27,11 @@ public class MenuSwipeRedux : MonoBehaviour
 						this.trans.localPosition = new Vector3(oldPosition.x + this.deltaMouse.x,oldPosition.y,oldPosition.z);
 					})
 			;
+	}
+	
+	void OnDestroy()
+	{
+		swipe.Dispose();
 	}
 	
 	void CalcMouseDelta()

@@ -95,6 +95,11 @@ public class MenuTests : BookTest
 		EngineHost.MouseMove(230, 80);
 		EngineHost.Step(2);
 		Assert.Equal(230f, menu.transform.localPosition.x);
+		Object.Destroy(menu);
+		EngineHost.Step();
+		int logged = EngineHost.Logs.Count;
+		EngineHost.Step(2);
+		Assert.Equal(logged, EngineHost.Logs.Count);	// no more deltas once destroyed
 	}
 
 	[Fact]
