@@ -309,8 +309,12 @@ public class ScrollingText : MonoBehaviour {
 
     void OnLanguageChanged(LanguageChangedEventF e)
     {
-        // Re-reads the new language's limits, then snaps to its miny.
+        // Re-reads the new language's limits, then snaps to its miny; in clip-box mode
+        // RefreshLanguage has already reset the offset to it.
         RefreshLanguage();
-        cachedTransform.position = new Vector3(cachedTransform.position.x, miny, cachedTransform.position.z);
+        if (!affectClipBoxOffsetFactor || !clipBox)
+        {
+            cachedTransform.position = new Vector3(cachedTransform.position.x, miny, cachedTransform.position.z);
+        }
     }
 }

@@ -1,4 +1,5 @@
 using System.Linq;
+using CatlikeCoding.Clipping;
 using CatlikeCoding.TextBox;
 using UnityEngine;
 using Xunit;
@@ -209,7 +210,7 @@ public class LanguageTests : EngineTest
 		PlayerPrefs.SetInt("languageChanged", 1);
 		PlayerPrefs.SetInt("language", 1);
 		SoundElement sound = null;
-		ScrollingText scroll = null, off = null;
+		ScrollingText scroll = null, off = null, clip = null;
 		AudioClip englishClip = AudioClip.Create("en", 100, 1, 100, false), russianClip = AudioClip.Create("ru", 100, 1, 100, false);
 		EngineHost.Scene(() =>
 		{
@@ -224,6 +225,11 @@ public class LanguageTests : EngineTest
 			scroll.miny_Russian = 1;
 			scroll.maxy_Russian = 2;
 			off.enableRussian = false;
+			clip = new GameObject("Clip").AddComponent<ScrollingText>();
+			clip.clipBox = clip.gameObject.AddComponent<ClipBox>();
+			clip.affectClipBoxOffsetFactor = true;
+			clip.adjustTextBoxesToClipBox = false;
+			clip.miny_English = 0.5f;
 		});
 		EngineHost.Step();
 		Assert.Same(russianClip, sound.audioSource.clip);
@@ -238,5 +244,7 @@ public class LanguageTests : EngineTest
 		Assert.Same(englishClip, sound.audioSource.clip);
 		Assert.False(sound.audioSource.isPlaying);
 		Assert.Equal(0f, scroll.transform.position.y);	// the English lower limit
+		Assert.Equal(0.5f, clip.clipBox.ViewportOffsetFactor.y);	// a clip box resets its offset...
+		Assert.Equal(0f, clip.transform.position.y);	// ...and stays in place
 	}
 }
