@@ -197,8 +197,9 @@ public class CSVStoryTextSwitch : MonoBehaviour {
         }
         else
         {
-            // Falls back to the world position captured in Start.
+            // Falls back to the world position and local scale captured in Start.
             transform.position = defaultPosition;
+            transform.localScale = defaultLocalScale;
         }
 
         // Rendered after moving and resizing, so the bounds read below match the new text.

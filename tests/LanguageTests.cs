@@ -100,6 +100,7 @@ public class LanguageTests : EngineTest
 			simple.lowerBound = 2;
 			styled = new GameObject("Styled").AddComponent<CSVStoryTextSwitch>();
 			styled.russianTransformOverride = Scenes.Child("Russian Place", null, new Vector3(5, 6, 0)).transform;
+			styled.russianTransformOverride.localScale = new Vector3(2, 2, 1);
 			boxed = new GameObject("Boxed").AddComponent<CSVStoryTextSwitch>();
 			boxed.stylizeFirstCharacter = false;
 			boxed.firstCharTextObj = Box("First", boxed.gameObject, new TextFont { defaultAdvance = 2, characters = "и", advances = new[] { 3f } });
@@ -127,6 +128,10 @@ public class LanguageTests : EngineTest
 		Assert.Equal("Жла-была малиновка, на дереве.", boxed.mainTextObj.textBox.RenderedText);
 		Assert.Equal(new Vector2(30, 0), boxed.mainTextOutlineObj.textBox.leftContour[0]);	// that letter's advance
 		Assert.Equal(new Vector3(5, 6, 0), styled.transform.position);
+		Assert.Equal(new Vector3(2, 2, 1), styled.transform.localScale);
+
+		Choose(Language.English);
+		Assert.Equal(Vector3.one, styled.transform.localScale);	// the override's scale is undone too
 	}
 
 	[Fact]
