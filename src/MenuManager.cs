@@ -65,11 +65,11 @@ public class MenuManager : MonoBehaviour
             if (PageManager.instance.canTurnPage)
             {
                 mainMenu.gameObject.SetActive(true);
+
+                timeMenuLoaded = Time.time;
+
+                Events.instance.Raise(new EnteredMenuEvent());
             }
-
-            timeMenuLoaded = Time.time;
-
-            Events.instance.Raise(new EnteredMenuEvent());
         }
         else
         {

@@ -22,12 +22,12 @@ public class MenuTests : BookTest
 		EngineHost.Run(2.2f);                 // the new page is loading: no turning, no menu
 		Click("Menu");
 		Assert.False(MainMenu.activeSelf);
-		Assert.Single(entered);
+		Assert.Empty(entered);
 		EngineHost.Run(2);
 
 		Click("Menu");
 		Assert.True(MainMenu.activeSelf);
-		Assert.Equal(2, entered.Count);
+		Assert.Single(entered);
 		float reading = Pages.pageReadingTime;
 		EngineHost.Run(2);
 		Click("Menu");
