@@ -138,6 +138,11 @@ public class PageManager : MonoBehaviour {
 		{
 			return;
 		}
+		// GoToPage refuses to change page during the curl, so there is nothing to load then.
+		if (rotatePage.IsRotating())
+		{
+			return;
+		}
 
 		lastpageIndex = 0;
 		GoToPage(pageIndex);
