@@ -244,6 +244,7 @@ public class ScrollItem : MonoBehaviour
     {
         snapToSpot.snappedToSpotEvent -= OnSnappedToSpot;
         selectable.mouseMovedEvent -= OnMouseMoved;
+        selectable.selectedEvent -= OnSelect;
         snapToSpot.failedToSnapEvent -= OnFailedToSnap;
 
         // A disabled piece leaves the strip so the other pieces close the gap.
