@@ -1,6 +1,5 @@
 using UnityEngine;
 
-[RequireComponent(typeof(Selectable))]
 public class ScrollPosition
 {
     public float position;
@@ -10,6 +9,7 @@ public class ScrollPosition
 /// A piece in the strip. Attached pieces follow their slot and unattached pieces follow the
 /// pointer. Returning and barReturning pieces ease back and attach within 0.5 units.
 /// </summary>
+[RequireComponent(typeof(Selectable))]
 public class ScrollItem : MonoBehaviour
 {
     public enum AttachedMode
