@@ -48,6 +48,10 @@ public class RotatePage : MonoBehaviour {
 		renderer.sortingOrder = -100;
 	}
 
+	void OnDestroy() {
+		Destroy(renderTexture);
+	}
+
 	public bool IsRotating()
 	{
 		return rotating;
