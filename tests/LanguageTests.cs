@@ -1,4 +1,5 @@
 using System.Linq;
+using CatlikeCoding.Clipping;
 using CatlikeCoding.TextBox;
 using UnityEngine;
 using Xunit;
@@ -99,6 +100,7 @@ public class LanguageTests : EngineTest
 			simple.lowerBound = 2;
 			styled = new GameObject("Styled").AddComponent<CSVStoryTextSwitch>();
 			styled.russianTransformOverride = Scenes.Child("Russian Place", null, new Vector3(5, 6, 0)).transform;
+			styled.russianTransformOverride.localScale = new Vector3(2, 2, 1);
 			boxed = new GameObject("Boxed").AddComponent<CSVStoryTextSwitch>();
 			boxed.stylizeFirstCharacter = false;
 			boxed.firstCharTextObj = Box("First", boxed.gameObject, new TextFont { defaultAdvance = 2, characters = "и", advances = new[] { 3f } });
@@ -126,6 +128,10 @@ public class LanguageTests : EngineTest
 		Assert.Equal("Жла-была малиновка, на дереве.", boxed.mainTextObj.textBox.RenderedText);
 		Assert.Equal(new Vector2(30, 0), boxed.mainTextOutlineObj.textBox.leftContour[0]);	// that letter's advance
 		Assert.Equal(new Vector3(5, 6, 0), styled.transform.position);
+		Assert.Equal(new Vector3(2, 2, 1), styled.transform.localScale);
+
+		Choose(Language.English);
+		Assert.Equal(Vector3.one, styled.transform.localScale);	// the override's scale is undone too
 	}
 
 	[Fact]
@@ -190,12 +196,26 @@ public class LanguageTests : EngineTest
 	}
 
 	[Fact]
+	public void LanguageSwitchObjectWithoutAMenuShowsTheSavedLanguage()
+	{
+		PlayerPrefs.SetInt("language", 1);
+		GameObject english = null, russian = null;
+		EngineHost.Scene(() =>
+		{
+			var s = Pair(new GameObject("Switch"), out english, out russian).AddComponent<LanguageSwitchObject>();
+			s.englishObject = english; s.russianObject = russian;
+		});
+		EngineHost.Step();
+		Assert.True(russian.activeSelf && !english.activeSelf);
+	}
+
+	[Fact]
 	public void SoundAndScrollLimitsFollowTheLanguage()
 	{
 		PlayerPrefs.SetInt("languageChanged", 1);
 		PlayerPrefs.SetInt("language", 1);
 		SoundElement sound = null;
-		ScrollingText scroll = null, off = null;
+		ScrollingText scroll = null, off = null, clip = null;
 		AudioClip englishClip = AudioClip.Create("en", 100, 1, 100, false), russianClip = AudioClip.Create("ru", 100, 1, 100, false);
 		EngineHost.Scene(() =>
 		{
@@ -210,6 +230,11 @@ public class LanguageTests : EngineTest
 			scroll.miny_Russian = 1;
 			scroll.maxy_Russian = 2;
 			off.enableRussian = false;
+			clip = new GameObject("Clip").AddComponent<ScrollingText>();
+			clip.clipBox = clip.gameObject.AddComponent<ClipBox>();
+			clip.affectClipBoxOffsetFactor = true;
+			clip.adjustTextBoxesToClipBox = false;
+			clip.miny_English = 0.5f;
 		});
 		EngineHost.Step();
 		Assert.Same(russianClip, sound.audioSource.clip);
@@ -224,5 +249,7 @@ public class LanguageTests : EngineTest
 		Assert.Same(englishClip, sound.audioSource.clip);
 		Assert.False(sound.audioSource.isPlaying);
 		Assert.Equal(0f, scroll.transform.position.y);	// the English lower limit
+		Assert.Equal(0.5f, clip.clipBox.ViewportOffsetFactor.y);	// a clip box resets its offset...
+		Assert.Equal(0f, clip.transform.position.y);	// ...and stays in place
 	}
 }

@@ -22,12 +22,12 @@ public class MenuTests : BookTest
 		EngineHost.Run(2.2f);                 // the new page is loading: no turning, no menu
 		Click("Menu");
 		Assert.False(MainMenu.activeSelf);
-		Assert.Single(entered);
+		Assert.Empty(entered);
 		EngineHost.Run(2);
 
 		Click("Menu");
 		Assert.True(MainMenu.activeSelf);
-		Assert.Equal(2, entered.Count);
+		Assert.Single(entered);
 		float reading = Pages.pageReadingTime;
 		EngineHost.Run(2);
 		Click("Menu");
@@ -95,6 +95,11 @@ public class MenuTests : BookTest
 		EngineHost.MouseMove(230, 80);
 		EngineHost.Step(2);
 		Assert.Equal(230f, menu.transform.localPosition.x);
+		Object.Destroy(menu);
+		EngineHost.Step();
+		int logged = EngineHost.Logs.Count;
+		EngineHost.Step(2);
+		Assert.Equal(logged, EngineHost.Logs.Count);	// no more deltas once destroyed
 	}
 
 	[Fact]
