@@ -47,11 +47,11 @@ public class PlayElementOnAEAnim : MonoBehaviour
 			if(element.description != null && element.description.Length > 0 && element.GetComponent<AfterEffectElement>() != null)
 			{
 				// 999 marks the log line when no page manager exists.
-				int p = 999;
+				int pageIndex = 999;
 				if(PageManager.instance){
-					p = PageManager.instance.pageIndex;	
+					pageIndex = PageManager.instance.pageIndex;	
 				}
-				Debug.Log("element:p"+p+"-"+element.description+":trigger");
+				Debug.Log("element:p"+pageIndex+"-"+element.description+":trigger");
 			}
 			element.Play();
 			element.SetRepeatQueue(repeatTimes);
@@ -65,11 +65,11 @@ public class PlayElementOnAEAnim : MonoBehaviour
 			}
 			if(element.description != null && element.description.Length > 0 && element.GetComponent<AfterEffectElement>() != null)
 			{	
-				int p = 999;
+				int pageIndex = 999;
 				if(PageManager.instance){
-					p = PageManager.instance.pageIndex;	
+					pageIndex = PageManager.instance.pageIndex;	
 				}
-				Debug.Log("element:p"+p+"-"+element.description+":trigger");
+				Debug.Log("element:p"+pageIndex+"-"+element.description+":trigger");
 			}
 			element.Play();
 			element.SetRepeatQueue(repeatTimes);

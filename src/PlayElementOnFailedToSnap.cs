@@ -40,11 +40,11 @@ public class PlayElementOnFailedToSnap : ClickableItem
 		{
 			if(element.description != null && element.description.Length > 0 && element.GetComponent<AfterEffectElement>() != null)
 			{
-				int p = 999;
+				int pageIndex = 999;
 				if(PageManager.instance){
-					p = PageManager.instance.pageIndex;	
+					pageIndex = PageManager.instance.pageIndex;	
 				}
-				Debug.Log("element:p"+p+"-"+element.description+":trigger");
+				Debug.Log("element:p"+pageIndex+"-"+element.description+":trigger");
 			}
 			element.Play();
 		}

@@ -45,11 +45,11 @@ public class PlayElementOnPiecePlaced : ClickableItem
 				{
 					if(element.description != null && element.description.Length > 0 && element.GetComponent<AfterEffectElement>() != null)
 					{
-						int p = 999;
+						int pageIndex = 999;
 						if(PageManager.instance){
-							p = PageManager.instance.pageIndex;	
+							pageIndex = PageManager.instance.pageIndex;	
 						}
-						Debug.Log("element:p"+p+"-"+element.description+":trigger");
+						Debug.Log("element:p"+pageIndex+"-"+element.description+":trigger");
 					}
 					element.Play();
 				}
@@ -66,11 +66,11 @@ public class PlayElementOnPiecePlaced : ClickableItem
 			{
 				if(element.description != null && element.description.Length > 0 && element.GetComponent<AfterEffectElement>() != null)
 				{
-					int p = 999;
+					int pageIndex = 999;
 					if(PageManager.instance){
-						p = PageManager.instance.pageIndex;	
+						pageIndex = PageManager.instance.pageIndex;	
 					}
-					Debug.Log("element:p"+p+"-"+element.description+":trigger");
+					Debug.Log("element:p"+pageIndex+"-"+element.description+":trigger");
 				}
 				element.Play();
 			}

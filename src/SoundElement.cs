@@ -66,13 +66,13 @@ public class SoundElement : Element
 
 		if(soundType == SoundType.Narration)
 		{
-			int p = 0;
+			int pageIndex = 0;
 			if(PageManager.instance){
-				p = PageManager.instance.pageIndex;	
+				pageIndex = PageManager.instance.pageIndex;	
 			}
 			// Narration descriptions include the page index, e.g. name "Voice" on page 3 gives
 			// "Voice3".
-			description = gameObject.name+p;
+			description = gameObject.name+pageIndex;
 		}
 		else
 		{
