@@ -15,13 +15,13 @@ public class ChangeAEParentByFrame : MonoBehaviour
 
     private Transform cachedTransform;
 
-    private Vector3 originalOffset;
+    private Vector3 originalPosition;
     private Quaternion originalRotation;
 
     void Start()
     {
         cachedTransform = transform;
-        originalOffset = cachedTransform.position;
+        originalPosition = cachedTransform.position;
         originalRotation = cachedTransform.rotation;
     }
 
@@ -45,7 +45,7 @@ public class ChangeAEParentByFrame : MonoBehaviour
                     cachedTransform.parent = defaultParent;
                     // Restores the world pose from Start, discarding any movement picked up under
                     // the alternate parent.
-                    cachedTransform.position = originalOffset;
+                    cachedTransform.position = originalPosition;
                     cachedTransform.rotation = originalRotation;
                 }
             }
@@ -55,7 +55,7 @@ public class ChangeAEParentByFrame : MonoBehaviour
             if (cachedTransform.parent != defaultParent)
             {
                 cachedTransform.parent = defaultParent;
-                cachedTransform.position = originalOffset;
+                cachedTransform.position = originalPosition;
                 cachedTransform.rotation = originalRotation;
             }
         }
