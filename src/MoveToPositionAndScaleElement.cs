@@ -30,14 +30,14 @@ public class MoveToPositionAndScaleElement : Element {
 	{
 	    if (this.isPlaying)
 	    {
-	        int playCounter = 0;
+	        int targetsReached = 0;
 	        if (transform.localPosition != targetLocalPosition)
 	        {
 	            transform.localPosition = Vector3.MoveTowards(transform.localPosition, targetLocalPosition, moveRate*Time.deltaTime);
 	        }
 	        else
 	        {
-	            playCounter++;
+	            targetsReached++;
 	        }
 	        if (transform.localScale != targetLocalScale)
 	        {
@@ -45,11 +45,11 @@ public class MoveToPositionAndScaleElement : Element {
             }
 	        else
 	        {
-	            playCounter++;
+	            targetsReached++;
 	        }
 	        // Stops only once both position and scale have reached their targets in the same
 	        // frame.
-	        if (playCounter == 2)
+	        if (targetsReached == 2)
 	        {
 	            this.isPlaying = false;
 	        }
