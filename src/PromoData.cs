@@ -55,21 +55,21 @@ public class PromoData {
 	/// Missing or null keys leave the field's default unchanged; a non-string value throws on the
 	/// cast.
 	/// </summary>
-	void GetItemString(string s, ref string rej)
+	void GetItemString(string key, ref string field)
 	{
-		object outma = null;
-		dataConv.TryGetValue (s,out outma);
-		if (outma != null) 
-			rej = (string)outma;
+		object value = null;
+		dataConv.TryGetValue (key,out value);
+		if (value != null) 
+			field = (string)value;
 
 	}
 
-	void GetItemBool(string s, ref bool rej)
+	void GetItemBool(string key, ref bool field)
 	{
-		object outma = null;
-		dataConv.TryGetValue (s,out outma);
-		if (outma != null) 
-			rej = (bool)outma;
+		object value = null;
+		dataConv.TryGetValue (key,out value);
+		if (value != null) 
+			field = (bool)value;
 	}
 
 	public void Prefs()
