@@ -133,15 +133,15 @@ public class PromoData {
 
 	void LoadImg()
 	{
-		// LoadPNG returns null if the file is missing, and GenSprite would then fail on x.width.
+		// LoadPNG returns null if the file is missing, and GenSprite would then fail on tex.width.
 		img = PromoData.LoadPNG (ImgPath());
 		GenSprite (img);
 	}
 
-	void GenSprite(Texture2D x)
+	void GenSprite(Texture2D tex)
 	{
 		// Pivot at the centre; the rect covers the whole texture.
-		this.spriteImg = Sprite.Create(x, new Rect(0, 0, x.width, x.height), new Vector2(0.5f, 0.5f));
+		this.spriteImg = Sprite.Create(tex, new Rect(0, 0, tex.width, tex.height), new Vector2(0.5f, 0.5f));
 		this.obsSprite.OnNext (this.spriteImg);
 		this.obsSprite.OnCompleted ();
 	}
