@@ -41,8 +41,7 @@ public class CrossConnect : ObservableMonoBehaviour
 
 		// Skips entries switched off on the server and the entry for this app itself, matched by
 		// sys_name against my_sys.
-		IEnumerable<PromoData> fake2 = pData.Where(av => av.use == true && av.sys_name != my_sys);
-		avail.AddRange(fake2);
+		avail.AddRange(pData.Where(av => av.use == true && av.sys_name != my_sys));
 	}
 	void MakePromoList(string x)
 	{

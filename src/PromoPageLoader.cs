@@ -67,8 +67,7 @@ public class PromoPageLoader : MonoBehaviour
 
     void ConvertToAvail()
     {
-		IEnumerable<PromoData> fake2 = pData.Where (av => av.use == true && av.sys_name != my_sys);
-		avail.AddRange (fake2);
+		avail.AddRange (pData.Where (av => av.use == true && av.sys_name != my_sys));
     }
 
     void SpawnAvail()
