@@ -43,13 +43,13 @@ public class CrossConnect : ObservableMonoBehaviour
 		// sys_name against my_sys.
 		avail.AddRange(pData.Where(av => av.use == true && av.sys_name != my_sys));
 	}
-	void MakePromoList(string x)
+	void MakePromoList(string json)
 	{
-        List<System.Object> plist = MiniJSON.Json.Deserialize(x) as List<System.Object>;
+        List<System.Object> plist = MiniJSON.Json.Deserialize(json) as List<System.Object>;
         if (plist == null) return;
         // Stored before parsing so PromoPageLoader can rebuild its own PromoData list from the
         // same text.
-        PlayerPrefs.SetString(_rawJson, x);
+        PlayerPrefs.SetString(_rawJson, json);
         foreach (Dictionary<string,System.Object> data in plist)
         {
             PromoData nData = new PromoData(data);
@@ -58,14 +58,14 @@ public class CrossConnect : ObservableMonoBehaviour
 		ConvertToAvail ();
 		pData = null;
 		// Counts sprites as they arrive; when it equals avail.Count, every image is ready.
-		var cycle = 0;
+		var readyCount = 0;
         foreach (PromoData po in avail)
         {
             PromoData nPo = po;
 			nPo.obsSprite.Subscribe 
 				(_ => {
-				cycle++;
-				if(avail.Count-cycle==0)
+				readyCount++;
+				if(avail.Count-readyCount==0)
 				{
 					imgAvail = true;
 					// Cleared before signalling, so this list cannot be used after obsImgAvail
