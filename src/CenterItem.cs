@@ -57,16 +57,16 @@ public class CenterItem : MonoBehaviour {
 
 	bool isClone = false;
 
-	PromoPageLoader crossConnect;
+	PromoPageLoader pageLoader;
 
-	public void CurrentData(PromoData _data,PromoPageLoader theCross){
+	public void CurrentData(PromoData _data,PromoPageLoader loader){
 		isClone = true;
 		// startColor is applied only in Start, so the firstDone change shows only if it fires
 		// before Start.
 		startColor = dullColor;
 		data = _data;
-		crossConnect = theCross;
-		crossConnect.firstDone.Subscribe (x=> {
+		pageLoader = loader;
+		pageLoader.firstDone.Subscribe (x=> {
 			startColor = defaultCol;
 		});
 	}
@@ -75,7 +75,7 @@ public class CenterItem : MonoBehaviour {
 		iTween.MoveTo(transform.parent.gameObject,iTween.Hash("isLocal",true,"position",(transform.parent.localPosition.UpX(-1 * transform.localPosition.x)),"time",.5f));
 		print ("Click");
 		newAnim.OnNext (transform.localPosition);
-		crossConnect.currentActive.OnNext (data);
+		pageLoader.currentActive.OnNext (data);
 	}
 
 	void ColorUpdate(Color col){
