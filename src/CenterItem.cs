@@ -72,7 +72,7 @@ public class CenterItem : MonoBehaviour {
 	}
 
 	void Clicked(tk2dUIItem clickedUIItem){
-		iTween.MoveTo(transform.parent.gameObject,iTween.Hash("isLocal",true,"position",(transform.parent.localPosition.UpX(-1 * transform.localPosition.x)),"time",.5f));
+		iTween.MoveTo(transform.parent.gameObject,iTween.Hash("isLocal",true,"position",(transform.parent.localPosition.UpX(-1 * transform.localPosition.x)),"time",animTime));
 		print ("Click");
 		newAnim.OnNext (transform.localPosition);
 		pageLoader.currentActive.OnNext (data);
