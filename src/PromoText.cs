@@ -24,11 +24,11 @@ public class PromoText : MonoBehaviour
 		}
 	}
 
-	void UpText(PromoData x)
+	void UpText(PromoData promo)
 	{
 		Debug.Log ("UpTextCalled");
-		this.title.SetText (x.title);
-		this.desc.SetText (x.desc);
-		this.store.SetData (x);
+		this.title.SetText (promo.title);
+		this.desc.SetText (promo.desc);
+		this.store.SetData (promo);
 	}
 }
