@@ -69,10 +69,10 @@ public class WebDAVConnect : MonoBehaviour
         for (int i = 0; i < labelText.Count; i++)
         {
             currentY = boxRect.y + topSpacing + i * (rowHeight + buttonSpacing);
-            Rect buttonRect = new Rect(currentX, currentY, currentWidth, currentHeight);
+            Rect labelRect = new Rect(currentX, currentY, currentWidth, currentHeight);
             Rect textfieldRect = new Rect(currentX+ 6*fontSize, currentY, currentWidth- 6 * fontSize, currentHeight);
 
-            GUI.Label(buttonRect, labelText[i], labelStyle);
+            GUI.Label(labelRect, labelText[i], labelStyle);
             textfieldInput[i] = GUI.TextField(textfieldRect, textfieldInput[i], textfieldStyle);
         }
 
