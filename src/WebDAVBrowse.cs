@@ -271,8 +271,7 @@ public class WebDAVBrowse : MonoBehaviour
             if (dir == "")
                 return false;
             formatPath(ref dir);
-            string url = "";
-            string dst = Application.persistentDataPath + Path.GetDirectoryName(url + "/" + dir);
+            string dst = Application.persistentDataPath + Path.GetDirectoryName("/" + dir);
             if (!isInsideLocalStorage(dst))
             {
                 Debug.Log("LIST ERROR : " + dir);
