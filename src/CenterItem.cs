@@ -57,25 +57,25 @@ public class CenterItem : MonoBehaviour {
 
 	bool isClone = false;
 
-	PromoPageLoader crossConnect;
+	PromoPageLoader pageLoader;
 
-	public void CurrentData(PromoData _data,PromoPageLoader theCross){
+	public void CurrentData(PromoData _data,PromoPageLoader loader){
 		isClone = true;
 		// startColor is applied only in Start, so the firstDone change shows only if it fires
 		// before Start.
 		startColor = dullColor;
 		data = _data;
-		crossConnect = theCross;
-		crossConnect.firstDone.Subscribe (x=> {
+		pageLoader = loader;
+		pageLoader.firstDone.Subscribe (x=> {
 			startColor = defaultCol;
 		});
 	}
 
 	void Clicked(tk2dUIItem clickedUIItem){
-		iTween.MoveTo(transform.parent.gameObject,iTween.Hash("isLocal",true,"position",(transform.parent.localPosition.UpX(-1 * transform.localPosition.x)),"time",.5f));
+		iTween.MoveTo(transform.parent.gameObject,iTween.Hash("isLocal",true,"position",(transform.parent.localPosition.UpX(-1 * transform.localPosition.x)),"time",animTime));
 		print ("Click");
 		newAnim.OnNext (transform.localPosition);
-		crossConnect.currentActive.OnNext (data);
+		pageLoader.currentActive.OnNext (data);
 	}
 
 	void ColorUpdate(Color col){

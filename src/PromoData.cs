@@ -55,21 +55,21 @@ public class PromoData {
 	/// Missing or null keys leave the field's default unchanged; a non-string value throws on the
 	/// cast.
 	/// </summary>
-	void GetItemString(string s, ref string rej)
+	void GetItemString(string key, ref string field)
 	{
-		object outma = null;
-		dataConv.TryGetValue (s,out outma);
-		if (outma != null) 
-			rej = (string)outma;
+		object value = null;
+		dataConv.TryGetValue (key,out value);
+		if (value != null) 
+			field = (string)value;
 
 	}
 
-	void GetItemBool(string s, ref bool rej)
+	void GetItemBool(string key, ref bool field)
 	{
-		object outma = null;
-		dataConv.TryGetValue (s,out outma);
-		if (outma != null) 
-			rej = (bool)outma;
+		object value = null;
+		dataConv.TryGetValue (key,out value);
+		if (value != null) 
+			field = (bool)value;
 	}
 
 	public void Prefs()
@@ -133,15 +133,15 @@ public class PromoData {
 
 	void LoadImg()
 	{
-		// LoadPNG returns null if the file is missing, and GenSprite would then fail on x.width.
+		// LoadPNG returns null if the file is missing, and GenSprite would then fail on tex.width.
 		img = PromoData.LoadPNG (ImgPath());
 		GenSprite (img);
 	}
 
-	void GenSprite(Texture2D x)
+	void GenSprite(Texture2D tex)
 	{
 		// Pivot at the centre; the rect covers the whole texture.
-		this.spriteImg = Sprite.Create(x, new Rect(0, 0, x.width, x.height), new Vector2(0.5f, 0.5f));
+		this.spriteImg = Sprite.Create(tex, new Rect(0, 0, tex.width, tex.height), new Vector2(0.5f, 0.5f));
 		this.obsSprite.OnNext (this.spriteImg);
 		this.obsSprite.OnCompleted ();
 	}
