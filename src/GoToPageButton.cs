@@ -2,7 +2,7 @@ using UnityEngine;
 
 public class GoToPageButton : MonoBehaviour {
 	
-	tk2dUIItem buttton;
+	tk2dUIItem button;
 	
 	public int pageToGoTo;
 	
@@ -25,8 +25,8 @@ public class GoToPageButton : MonoBehaviour {
 			}
 		}
 		
-		buttton = GetComponent<tk2dUIItem>();
-		buttton.OnClick += HandleOnClick;
+		button = GetComponent<tk2dUIItem>();
+		button.OnClick += HandleOnClick;
 	}
 	
 	void HandleOnClick()
