@@ -10,8 +10,8 @@ public class LocalizationTable : MonoBehaviour
     public string[] Eng;
     public string[] Russ;
 
-    Dictionary<string, int> languageMapping = new Dictionary<string, int>();
     Dictionary<string, int> keyMapping = new Dictionary<string, int>();
+    Dictionary<string, int> languageMapping = new Dictionary<string, int>();
 
     public void Awake()
     {
@@ -25,11 +25,11 @@ public class LocalizationTable : MonoBehaviour
             for (int i = 1; i < table.GetUpperBound(0); i++)
             {
                 // Dictionary.Add throws on a duplicate key or language name in the header cells.
-                keyMapping.Add(table[i, 0], i);
+                languageMapping.Add(table[i, 0], i);
             }
             for (int i = 1; i < table.GetUpperBound(1); i++)
             {
-                languageMapping.Add(table[0, i], i);
+                keyMapping.Add(table[0, i], i);
             }
 
             Eng = new string[table.GetUpperBound(1)] ;
@@ -46,6 +46,6 @@ public class LocalizationTable : MonoBehaviour
 
     public string GetLocalizedText(string lang, string key)
     {
-        return table[keyMapping[lang], languageMapping[key]];
+        return table[languageMapping[lang], keyMapping[key]];
     }
 }
