@@ -60,11 +60,11 @@ public class LocalizeSound : MonoBehaviour {
 	
 	void OnEnable()
 	{
-		Events.instance.AddListener<LanguageChangedEvent>(new Events.EventDelegate<LanguageChangedEvent> (OnLanguageChanged));
+		Events.instance.AddListener<LanguageChangedEvent>(OnLanguageChanged);
 	}
 	
     void OnDisable()
     {
-		Events.instance.RemoveListener<LanguageChangedEvent>(new Events.EventDelegate<LanguageChangedEvent>(OnLanguageChanged));
+		Events.instance.RemoveListener<LanguageChangedEvent>(OnLanguageChanged);
 	}
 }
