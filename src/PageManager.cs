@@ -123,8 +123,7 @@ public class PageManager : MonoBehaviour {
 		else
 		{
 			// Go to the first page to trigger the first page start event so everything still happens
-			PageTurnedEvent e = new PageTurnedEvent();
-			Events.instance.Raise(e);
+			Events.instance.Raise(new PageTurnedEvent());
 		}
 	}
 
@@ -297,14 +296,12 @@ public class PageManager : MonoBehaviour {
 				}
 				else
 				{
-					PageTurnedEvent e = new PageTurnedEvent();
-					Events.instance.Raise(e);
+					Events.instance.Raise(new PageTurnedEvent());
 				}
 			}
 			else
 			{
-					PageTurnedEvent e = new PageTurnedEvent();
-					Events.instance.Raise(e);
+					Events.instance.Raise(new PageTurnedEvent());
 			}
 		}
 	}
@@ -457,8 +454,7 @@ public class PageManager : MonoBehaviour {
 		{
 			// This is for starting the page again after background music
 			// or if we immediate go to page.
-			PageStartEvent ne = new PageStartEvent();
-			Events.instance.Raise(ne);	
+			Events.instance.Raise(new PageStartEvent());	
 		}
 	}
 
@@ -492,8 +488,7 @@ public class PageManager : MonoBehaviour {
 		}
 		else
 		{
-			PageTurnedEvent ne = new PageTurnedEvent();
-			Events.instance.Raise(ne);
+			Events.instance.Raise(new PageTurnedEvent());
 		}
 		MenuManager.instance.continueMenu.SetActive(false);
 	}
