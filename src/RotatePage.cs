@@ -181,7 +181,6 @@ public class RotatePage : MonoBehaviour {
 		renderer.enabled = false;
 		
 
-		PageTurnedEvent e = new PageTurnedEvent();
-		Events.instance.Raise(e);
+		Events.instance.Raise(new PageTurnedEvent());
 	}
 }
