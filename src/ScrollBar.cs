@@ -179,7 +179,6 @@ public class ScrollBar : MonoBehaviour {
     public void Scroll(float scrollDelta)
     {
         // Turns a per-frame drag distance into a velocity for Update.
-        var scrollVelocity = scrollDelta / Time.deltaTime;
-        targetVelocity = scrollVelocity;
+        targetVelocity = scrollDelta / Time.deltaTime;
     }
 }
