@@ -29,9 +29,9 @@ public class FImageLanguageSwitch : MonoBehaviour {
         Debug.Log("Languages/" + currentLanguage + "/" + spriteCollectionFilename);
         // Loads from Resources/Language/ followed by the language and file name. If no Sprite is
         // found, the renderer shows none.
-        Sprite spriteCollection = Resources.Load("Language/" + currentLanguage + "/" + spriteCollectionFilename) as Sprite;
+        Sprite sprite = Resources.Load("Language/" + currentLanguage + "/" + spriteCollectionFilename) as Sprite;
 
-        spriteRenderer.sprite = spriteCollection;
+        spriteRenderer.sprite = sprite;
     }
 
     void OnEnable()
