@@ -131,8 +131,8 @@ public class ScrollingText : MonoBehaviour {
                 // the delta would include movement since the last drag.
                 if (swipedLastFrame)
                 {
-                    Vector3 normal = uiCamera.ScreenToWorldPoint(Input.mousePosition);
-                    float del = normal.y - lastMousePosition.y;
+                    Vector3 mousePos = uiCamera.ScreenToWorldPoint(Input.mousePosition);
+                    float del = mousePos.y - lastMousePosition.y;
 
                     if (affectClipBoxOffsetFactor && clipBox)
                     {
