@@ -65,10 +65,10 @@ public class ScrollingText : MonoBehaviour {
                 // minus one smoothing band on each side; e.g. extends.x 100 and smoothing 5 give
                 // 190.
                 float clipSmoothing = textBoxesToReRender[0].GetTextRenderer(0).renderer.material.GetFloat("_ClipSmoothing");
-                foreach (TextBox i in textBoxesToReRender)
+                foreach (TextBox textBox in textBoxesToReRender)
                 {
-                    i.width = (clipBox.ContentBounds.extends.x - clipSmoothing) * 2;
-                    i.RenderText();
+                    textBox.width = (clipBox.ContentBounds.extends.x - clipSmoothing) * 2;
+                    textBox.RenderText();
                 }
                 // Turns the smoothing width into a fraction of the clip box's world range; e.g.
                 // smoothing 5, scale 1 and range 100 give 0.05.
@@ -161,9 +161,9 @@ public class ScrollingText : MonoBehaviour {
                         // resting at a limit renders nothing.
                         if (clipBox.ViewportOffsetFactor != lastClipBoxOffset)
                         {
-                            foreach (TextBox i in textBoxesToReRender)
+                            foreach (TextBox textBox in textBoxesToReRender)
                             {
-                                i.RenderText();
+                                textBox.RenderText();
                             }
                         }
 
@@ -217,9 +217,9 @@ public class ScrollingText : MonoBehaviour {
 
                         if (clipBox.ViewportOffsetFactor != lastClipBoxOffset)
                         {
-                            foreach (TextBox i in textBoxesToReRender)
+                            foreach (TextBox textBox in textBoxesToReRender)
                             {
-                                i.RenderText();
+                                textBox.RenderText();
                             }
                         }
 
