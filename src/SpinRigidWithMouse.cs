@@ -44,7 +44,7 @@ public class SpinRigidWithMouse : MonoBehaviour {
 			
 			// The +90 makes the angle zero when the pointer is straight below the centre, not to
 			// its right.
-			float krot = Mathf.Atan2(deltaY,deltaX) * Mathf.Rad2Deg + 90;
+			float pointerAngle = Mathf.Atan2(deltaY,deltaX) * Mathf.Rad2Deg + 90;
 			
 			float currZ = transform.rotation.eulerAngles.z;
 			
@@ -52,14 +52,14 @@ public class SpinRigidWithMouse : MonoBehaviour {
 			// current angle to avoid sudden flips.
 			if(new Vector2(deltaX, deltaY).magnitude < deadZoneRadius)
 			{
-				degreesOffset = Mathf.DeltaAngle(krot, currZ);
+				degreesOffset = Mathf.DeltaAngle(pointerAngle, currZ);
 			}
 			
 			float prevZ = currZ;
 			
 			// currZ is a local copy and is never written back, so the smoothing velocity keeps
 			// building from the same start.
-			currZ = Mathf.SmoothDampAngle(currZ, krot + degreesOffset, ref smoothVelocity, 0.5f);
+			currZ = Mathf.SmoothDampAngle(currZ, pointerAngle + degreesOffset, ref smoothVelocity, 0.5f);
 			
 			// The per-frame degree change is turned into a rate, scaled, and capped at ±maxSpeed.
 			angularVelocity = Mathf.DeltaAngle(prevZ, currZ) * 0.07f * spinFactor / Time.deltaTime;		
@@ -105,13 +105,13 @@ public class SpinRigidWithMouse : MonoBehaviour {
 			float deltaX = (mousePos.x - transform.position.x);
 			float deltaY = (mousePos.y - transform.position.y);
 			
-			float krot = Mathf.Atan2(deltaY,deltaX) * Mathf.Rad2Deg + 90;
+			float pointerAngle = Mathf.Atan2(deltaY,deltaX) * Mathf.Rad2Deg + 90;
 			
 			float currZ = transform.rotation.eulerAngles.z;
 
 			// Stores the angle between the pointer and the current rotation so the object does not
 			// snap to the pointer.
-			degreesOffset = Mathf.DeltaAngle(krot, currZ);
+			degreesOffset = Mathf.DeltaAngle(pointerAngle, currZ);
 		}
 	}
 	

@@ -39,7 +39,7 @@ public class SpinWithMouse : MonoBehaviour {
 			float deltaX = (mousePos.x - transform.position.x);
 			float deltaY = (mousePos.y - transform.position.y);
 			
-			float krot = Mathf.Atan2(deltaY,deltaX) * Mathf.Rad2Deg + 90;
+			float pointerAngle = Mathf.Atan2(deltaY,deltaX) * Mathf.Rad2Deg + 90;
 			
 			float currZ = transform.rotation.eulerAngles.z;
 			
@@ -47,13 +47,13 @@ public class SpinWithMouse : MonoBehaviour {
 			// unstable close to the centre.
 			if(new Vector2(deltaX, deltaY).magnitude < deadZoneRadius)
 			{
-				degreesOffset = Mathf.DeltaAngle(krot, currZ);
+				degreesOffset = Mathf.DeltaAngle(pointerAngle, currZ);
 			}
 			
 			float prevZ = currZ;
 			
 			// Smoothing takes half a second to reach the pointer angle plus the grab offset.
-			currZ = Mathf.SmoothDampAngle(currZ, krot + degreesOffset, ref smoothVelocity, 0.5f);
+			currZ = Mathf.SmoothDampAngle(currZ, pointerAngle + degreesOffset, ref smoothVelocity, 0.5f);
 			
 			// The rate is taken before the rotation is set, so the coast after release starts at
 			// the last drag speed.
@@ -100,11 +100,11 @@ public class SpinWithMouse : MonoBehaviour {
 			float deltaX = (mousePos.x - transform.position.x);
 			float deltaY = (mousePos.y - transform.position.y);
 			
-			float krot = Mathf.Atan2(deltaY,deltaX) * Mathf.Rad2Deg + 90;
+			float pointerAngle = Mathf.Atan2(deltaY,deltaX) * Mathf.Rad2Deg + 90;
 			
 			float currZ = transform.rotation.eulerAngles.z;
 
-			degreesOffset = Mathf.DeltaAngle(krot, currZ);
+			degreesOffset = Mathf.DeltaAngle(pointerAngle, currZ);
 		}
 	}
 	
