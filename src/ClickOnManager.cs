@@ -21,10 +21,10 @@ public class ClickOnManager : MonoBehaviour {
 
       if (Physics.Raycast(ray, out hit)) 
       { 
-          var MouseClick = hit.collider.GetComponent(typeof(ClickableItem)) as ClickableItem;
-          if (MouseClick != null) 
+          var clickedItem = hit.collider.GetComponent(typeof(ClickableItem)) as ClickableItem;
+          if (clickedItem != null) 
               {
-                  MouseClick.ClickedOn();
+                  clickedItem.ClickedOn();
                  }
                }
             }
@@ -37,9 +37,9 @@ public class ClickOnManager : MonoBehaviour {
         {
             Vector3 mousePos = Input.mousePosition;
             mousePos.z = 5.0f;
-            Vector2 test = Camera.main.ScreenToWorldPoint(mousePos);
+            Vector2 worldPoint = Camera.main.ScreenToWorldPoint(mousePos);
 
-            Collider2D target = Physics2D.OverlapPoint(test);
+            Collider2D target = Physics2D.OverlapPoint(worldPoint);
 
             if (target)
             {
