@@ -94,8 +94,7 @@ public class DragWithMouse : MonoBehaviour {
 			// The collider centre is scaled into world units so the object is placed by its
 			// collider centre, not its pivot. For example, centre (1, 2) at scale (2, 2) gives an
 			// offset of (2, 4).
-			Vector3 boxOffset = new Vector3(box.center.x * cachedTransform.localScale.x, box.center.y * cachedTransform.localScale.y, 0);
-			offset = boxOffset;
+			offset = new Vector3(box.center.x * cachedTransform.localScale.x, box.center.y * cachedTransform.localScale.y, 0);
 		}
 		
 		else
@@ -104,8 +103,7 @@ public class DragWithMouse : MonoBehaviour {
 			
 			if(circle)
 			{
-				Vector3 boxOffset = new Vector3(circle.center.x * cachedTransform.localScale.x, circle.center.y * cachedTransform.localScale.y, 0);
-				offset = boxOffset;
+				offset = new Vector3(circle.center.x * cachedTransform.localScale.x, circle.center.y * cachedTransform.localScale.y, 0);
 			}
 		}
 	}
