@@ -256,13 +256,13 @@ public class DragWithMouse : MonoBehaviour {
 			
 			Vector3 mousePos = myCamera.ScreenToWorldPoint(Input.mousePosition);
 			
-			Vector3 screenPos = new Vector3(mousePos.x,
+			Vector3 grabPoint = new Vector3(mousePos.x,
 			                                mousePos.y,
 			                                cachedTransform.position.z);
 			
 			// The grab offset is stored so that rememberMouseOffset can keep the object from
 			// jumping to the pointer.
-			rememberedOffsetFromMouse = cachedTransform.position - screenPos;
+			rememberedOffsetFromMouse = cachedTransform.position - grabPoint;
 			InvokeStartedDragEvent();
 
 			

@@ -37,11 +37,11 @@ public class ZOffsetOnDrag : MonoBehaviour {
 	{
 		currentlyOffset = true;
 	
-		Vector3 screenPos = transform.position;
+		Vector3 position = transform.position;
 		
-		screenPos.z = originalZ + zOffset;
+		position.z = originalZ + zOffset;
 		
-		transform.position = screenPos;
+		transform.position = position;
 	
 	}
 	
@@ -51,11 +51,11 @@ public class ZOffsetOnDrag : MonoBehaviour {
 		// The flag stops a return that was not preceded by a drag from touching z.
 		if(currentlyOffset)
 		{
-			Vector3 screenPos = transform.position;
+			Vector3 position = transform.position;
 		
-			screenPos.z = originalZ;
+			position.z = originalZ;
 		
-			transform.position = screenPos;
+			transform.position = position;
 			
 			currentlyOffset = false;
 		}
