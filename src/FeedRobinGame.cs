@@ -119,9 +119,9 @@ public class FeedRobinGame : MonoBehaviour
 
 		// Prefab lists assign roles by list: veggie prefabs count as good food, the "good" list
 		// stuns, and the "bad" list ends the round.
-		veggieItemPrefabs.ForEach (frm => frm.isGoodFood = true);
-		goodItemPrefabs.ForEach (frm => frm.isBadFood = true);
-		badItemPrefabs.ForEach (frm => frm.isBomb = true);
+		veggieItemPrefabs.ForEach (prefab => prefab.isGoodFood = true);
+		goodItemPrefabs.ForEach (prefab => prefab.isBadFood = true);
+		badItemPrefabs.ForEach (prefab => prefab.isBomb = true);
 
 
 		var f = from v in veggieItemPrefabs 
@@ -258,9 +258,9 @@ public class FeedRobinGame : MonoBehaviour
 		spawnPosition.x = UnityEngine.Random.Range (dropBoundsLeft.position.x, dropBoundsRight.position.x);
 
 		// Cycles through the shuffled list, so each prefab drops once before any repeats.
-		var goodItemPrefab = allItems.CircularNext (ref allItmIdx);
+		var itemPrefab = allItems.CircularNext (ref allItmIdx);
 
-		var item = Instantiate (goodItemPrefab, spawnPosition, Quaternion.identity) as FeedRobinGameItem;
+		var item = Instantiate (itemPrefab, spawnPosition, Quaternion.identity) as FeedRobinGameItem;
 
 		item.transform.parent = transform;
 
