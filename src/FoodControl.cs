@@ -55,18 +55,18 @@ public class FoodControl : MonoBehaviour
 	/// </summary>
 	List<GameObject> BuildList (string name)
 	{
-		var elem = gameObject.GetComponentsInChildren<Transform> ();
-		var yes = from child in elem 
+		var children = gameObject.GetComponentsInChildren<Transform> ();
+		var matches = from child in children 
 			where child.gameObject.name == name 
 			select child.gameObject;
 
 
-		var prefabs = yes.First ().gameObject.GetComponentsInChildren<Transform> ()
+		var prefabs = matches.First ().gameObject.GetComponentsInChildren<Transform> ()
 			.Select (child => child.gameObject);
 		List<GameObject> fillList = new List<GameObject> ();
-		foreach (GameObject tran in prefabs) {
-			if (tran.GetComponent<FoodQuality> () != null) {
-				fillList.Add (tran);
+		foreach (GameObject child in prefabs) {
+			if (child.GetComponent<FoodQuality> () != null) {
+				fillList.Add (child);
 			}
 
 		}
