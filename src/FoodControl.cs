@@ -119,18 +119,18 @@ public class FoodControl : MonoBehaviour
 	{
 		// Range with ints excludes the upper bound, so only slot 0 or 1 gets the good food;
 		// further slots always get bad food.
-		int forRandom = UnityEngine.Random.Range (0, 2);
+		int goodSlot = UnityEngine.Random.Range (0, 2);
 		int i = 0;
 		for (i = 0; i < spawnTargets.Count; i++) {
-			Transform targetPoints = spawnTargets [i];
-			GameObject prefab;
-			if (i == forRandom) {
-				prefab = goodFood.CircularNext (ref goodIndx);
+			Transform spawnPoint = spawnTargets [i];
+			GameObject food;
+			if (i == goodSlot) {
+				food = goodFood.CircularNext (ref goodIndx);
 			} else {
-				prefab = badFood.CircularNext (ref badIndx);
+				food = badFood.CircularNext (ref badIndx);
 			}
-			prefab.transform.position = targetPoints.position;
-			prefab.SetActive (true);
+			food.transform.position = spawnPoint.position;
+			food.SetActive (true);
 		}
 
 	}
