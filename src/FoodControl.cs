@@ -148,13 +148,13 @@ public class FoodControl : MonoBehaviour
 		AnimFood (belly, idle);
 	}
 
-	void AnimFood (Element belly, Element idle)
+	void AnimFood (Element reaction, Element idle)
 	{
-		belly.Play ();
+		reaction.Play ();
 		var disposables = new CompositeDisposable ();
-		// Plays idle once, when the belly animation reports it stopped, then disposes itself so it
+		// Plays idle once, when the reaction animation reports it stopped, then disposes itself so it
 		// never fires again.
-		belly.OnIsPlaying.Where (val => !val).Subscribe (e => 
+		reaction.OnIsPlaying.Where (val => !val).Subscribe (e => 
 			{
 				idle.Play ();
 				print ("Idle");
@@ -166,13 +166,13 @@ public class FoodControl : MonoBehaviour
 	void BadFood ()
 	{
 		var idle = RegisterElement.Get ("IdleAnim");
-		var belly = RegisterElement.Get ("BadAnim");
+		var bad = RegisterElement.Get ("BadAnim");
 		// The mirror of GoodFood: two net bad placements switch the idle to the bloat animation.
 		if (animState <= -2) {
 			idle = RegisterElement.Get ("BloatAnim");
 		}
 		animState--;
-		AnimFood (belly, idle);
+		AnimFood (bad, idle);
 	}
 
 }
