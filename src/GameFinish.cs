@@ -25,9 +25,9 @@ public class GameFinish : MonoBehaviour {
 				finish.gameType = this.gameType;
 				Events.instance.Raise(finish);
 			}else{
-				InertPiecePlacedEvent ouch = new InertPiecePlacedEvent();
-				ouch.gameType = this.gameType;
-				Events.instance.Raise(ouch);
+				InertPiecePlacedEvent inert = new InertPiecePlacedEvent();
+				inert.gameType = this.gameType;
+				Events.instance.Raise(inert);
 			}
 		}
 	}
