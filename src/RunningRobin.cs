@@ -150,8 +150,7 @@ public class RunningRobin : MonoBehaviour {
     void ApplyPhysics()
     {
         // change velocity in base of gravity
-        var newVelocity = verticalVelocity + gravityConstant*Time.fixedDeltaTime;
-        verticalVelocity = newVelocity;
+        verticalVelocity += gravityConstant*Time.fixedDeltaTime;
         // find new height and compare to floor.
         
         var newHeight = transform.position.y + verticalVelocity*Time.fixedDeltaTime;
