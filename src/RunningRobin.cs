@@ -244,12 +244,12 @@ public class RunningRobin : MonoBehaviour {
     /// gameover tears down input through gameoverClean.
     /// </summary>
     private void PlayWeightLoss() {
-        var fallElement = RegisterElement.Get("Powerup");
+        var powerupElement = RegisterElement.Get("Powerup");
         var BG = RegisterElement.Get("BG");
         runAnimation.Stop();
         BG.Stop();
         spawner.StopSpawner();
-        fallElement.Play();
+        powerupElement.Play();
         gameover = true;
     }
 }
