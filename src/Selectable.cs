@@ -43,13 +43,9 @@ public class Selectable : MonoBehaviour
         {
             // Delta is measured in world space from last frame's position, not from the press
             // point.
-            Vector3 newMouseWorldPosition = myCamera.ScreenToWorldPoint(Input.mousePosition);
+            mouseWorldPosition = myCamera.ScreenToWorldPoint(Input.mousePosition);
 
-            mouseWorldPosition = newMouseWorldPosition;
-
-            Vector3 newMouseDelta = mouseWorldPosition - lastMousePosition;
-
-            mouseDelta = newMouseDelta;
+            mouseDelta = mouseWorldPosition - lastMousePosition;
 
             if (mouseDelta != Vector3.zero)
             {
