@@ -87,14 +87,14 @@ public class SpawnBG : ObservableMonoBehaviour
 
 	Transform SpawnItm (Transform prefab, Transform point, float velocityX)
 	{
-		Transform prefabReference = PoolManager.Spawn (prefab);
-		prefabReference.position = point.position;
+		Transform spawned = PoolManager.Spawn (prefab);
+		spawned.position = point.position;
 		// Parenting to the spawn point makes the prop follow any movement of that point.
-		prefabReference.parent = point;
-		var rb = prefabReference.gameObject.GetComponent<Rigidbody2D> ();
+		spawned.parent = point;
+		var rb = spawned.gameObject.GetComponent<Rigidbody2D> ();
 		rb.velocity = new Vector3 (velocityX, 0, 0);
-		print ("Spawned: " + prefabReference.name);
-		return prefabReference;
+		print ("Spawned: " + spawned.name);
+		return spawned;
 	}
 
 	public void StopSpawner ()
