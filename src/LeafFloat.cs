@@ -23,7 +23,7 @@ public class LeafFloat : MonoBehaviour {
 	// Use this for initialization
 	void Start () {
 		// Gives each leaf its own phase so leaves do not sway in step.
-		clockOffset = Random.Range (0, 2 * Mathf.PI);;
+		clockOffset = Random.Range (0, 2 * Mathf.PI);
 	}
 	
 	void FixedUpdate (){
@@ -38,7 +38,7 @@ public class LeafFloat : MonoBehaviour {
 		float horizontalForce = (sway) ? horizontalForceStrength * Mathf.Sin (clock) : 0;
 		float verticalForce = (sway) ? verticalForceStrength * wave2 : 0;
 		
-		rigidbody2D.AddForce ((Vector2) new Vector3 (horizontalForce, verticalForce, 0));
+		rigidbody2D.AddForce (new Vector3 (horizontalForce, verticalForce, 0));
 		
 		if(sway){
 			// Rotate is relative, so each physics step adds up to 23 degrees of turn in the
