@@ -55,18 +55,18 @@ public class FoodControl : MonoBehaviour
 	/// </summary>
 	List<GameObject> BuildList (string name)
 	{
-		var elem = gameObject.GetComponentsInChildren<Transform> ();
-		var yes = from child in elem 
+		var children = gameObject.GetComponentsInChildren<Transform> ();
+		var matches = from child in children 
 			where child.gameObject.name == name 
 			select child.gameObject;
 
 
-		var prefabs = yes.First ().gameObject.GetComponentsInChildren<Transform> ()
+		var prefabs = matches.First ().gameObject.GetComponentsInChildren<Transform> ()
 			.Select (child => child.gameObject);
 		List<GameObject> fillList = new List<GameObject> ();
-		foreach (GameObject tran in prefabs) {
-			if (tran.GetComponent<FoodQuality> () != null) {
-				fillList.Add (tran);
+		foreach (GameObject child in prefabs) {
+			if (child.GetComponent<FoodQuality> () != null) {
+				fillList.Add (child);
 			}
 
 		}
@@ -119,18 +119,18 @@ public class FoodControl : MonoBehaviour
 	{
 		// Range with ints excludes the upper bound, so only slot 0 or 1 gets the good food;
 		// further slots always get bad food.
-		int forRandom = UnityEngine.Random.Range (0, 2);
+		int goodSlot = UnityEngine.Random.Range (0, 2);
 		int i = 0;
 		for (i = 0; i < spawnTargets.Count; i++) {
-			Transform targetPoints = spawnTargets [i];
-			GameObject prefab;
-			if (i == forRandom) {
-				prefab = goodFood.CircularNext (ref goodIndx);
+			Transform spawnPoint = spawnTargets [i];
+			GameObject food;
+			if (i == goodSlot) {
+				food = goodFood.CircularNext (ref goodIndx);
 			} else {
-				prefab = badFood.CircularNext (ref badIndx);
+				food = badFood.CircularNext (ref badIndx);
 			}
-			prefab.transform.position = targetPoints.position;
-			prefab.SetActive (true);
+			food.transform.position = spawnPoint.position;
+			food.SetActive (true);
 		}
 
 	}
@@ -148,13 +148,13 @@ public class FoodControl : MonoBehaviour
 		AnimFood (belly, idle);
 	}
 
-	void AnimFood (Element belly, Element idle)
+	void AnimFood (Element reaction, Element idle)
 	{
-		belly.Play ();
+		reaction.Play ();
 		var disposables = new CompositeDisposable ();
-		// Plays idle once, when the belly animation reports it stopped, then disposes itself so it
+		// Plays idle once, when the reaction animation reports it stopped, then disposes itself so it
 		// never fires again.
-		belly.OnIsPlaying.Where (val => !val).Subscribe (e => 
+		reaction.OnIsPlaying.Where (val => !val).Subscribe (e => 
 			{
 				idle.Play ();
 				print ("Idle");
@@ -166,13 +166,13 @@ public class FoodControl : MonoBehaviour
 	void BadFood ()
 	{
 		var idle = RegisterElement.Get ("IdleAnim");
-		var belly = RegisterElement.Get ("BadAnim");
+		var bad = RegisterElement.Get ("BadAnim");
 		// The mirror of GoodFood: two net bad placements switch the idle to the bloat animation.
 		if (animState <= -2) {
 			idle = RegisterElement.Get ("BloatAnim");
 		}
 		animState--;
-		AnimFood (belly, idle);
+		AnimFood (bad, idle);
 	}
 
 }

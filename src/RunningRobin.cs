@@ -150,8 +150,7 @@ public class RunningRobin : MonoBehaviour {
     void ApplyPhysics()
     {
         // change velocity in base of gravity
-        var newVelocity = verticalVelocity + gravityConstant*Time.fixedDeltaTime;
-        verticalVelocity = newVelocity;
+        verticalVelocity += gravityConstant*Time.fixedDeltaTime;
         // find new height and compare to floor.
         
         var newHeight = transform.position.y + verticalVelocity*Time.fixedDeltaTime;
@@ -245,12 +244,12 @@ public class RunningRobin : MonoBehaviour {
     /// gameover tears down input through gameoverClean.
     /// </summary>
     private void PlayWeightLoss() {
-        var fallElement = RegisterElement.Get("Powerup");
+        var powerupElement = RegisterElement.Get("Powerup");
         var BG = RegisterElement.Get("BG");
         runAnimation.Stop();
         BG.Stop();
         spawner.StopSpawner();
-        fallElement.Play();
+        powerupElement.Play();
         gameover = true;
     }
 }
